@@ -1,0 +1,47 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// One splash instance is created at start and moved to each landing, so overlapping landings share
+/// one effect.
+/// </summary>
+[System.Serializable]
+public class SplashControl : MonoBehaviour
+{
+
+	public GameObject splash;
+	private SoundManager soundMGR;
+	
+	public virtual void Start()
+	{
+		splash = UnityEngine.Object.Instantiate(splash, UnityEngine.Vector3.zero, new UnityEngine.Quaternion(0, 0, 0, 0)) as GameObject;
+		splash.animation["Take 001"].speed = 1.5f;
+		soundMGR = GameObject.FindGameObjectWithTag("SoundMGR").GetComponent(typeof(SoundManager)) as SoundManager;
+	}
+	
+	public virtual void Update()
+	{
+	}
+	
+	public virtual void OnTriggerEnter(Collider other)
+	{
+		if ((other as Collider).name == "Puck")
+		{
+			// Stop before Play restarts the clip from the start when a second puck lands
+			// mid-animation.
+			soundMGR.Play("splash");
+			(splash as GameObject).transform.position = (other as Collider).transform.position;
+			(splash as GameObject).animation.Stop();
+			(splash as GameObject).animation.Play("Take 001");
+		}
+		else
+		{
+			Debug.Log("Uh oh");
+		}
+	}
+	
+	public virtual void Main()
+	{
+	}
+	
+}

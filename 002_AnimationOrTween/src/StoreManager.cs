@@ -14,6 +14,8 @@ public class StoreManager : MonoBehaviour {
 	
 	public static bool lockButtons;
 	
+	public static bool transactionStarted;
+	
 	private NewPlayerControl player;
 	private UILabel creditLabel;
 	public static bool credited;

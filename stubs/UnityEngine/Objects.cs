@@ -373,6 +373,7 @@ namespace UnityEngine
         internal IEnumerator routine;
         internal object waitingOn;
         internal float resumeAt;
+        internal int frame;
         internal bool done;
     }
 

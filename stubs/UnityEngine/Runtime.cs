@@ -207,10 +207,17 @@ namespace UnityEngine
                 bool more;
                 try { more = c.routine.MoveNext(); }
                 catch (Exception e) { Fail(e); more = false; }
-                if (!more) { c.done = true; return; }
+                if (!more)
+                {
+                    // As in the engine, a coroutine waiting on this one goes on at once.
+                    c.done = true;
+                    foreach (var parent in coroutines.Where(o => o.waitingOn == c).ToList()) Step(parent);
+                    return;
+                }
                 object y = c.routine.Current;
                 if (y is Coroutine nested && nested.done) continue;
-                if (y is WaitForSeconds w) c.resumeAt = Time.time + w.seconds;
+                // As in the engine, a wait, however short, ends no sooner than the next frame.
+                if (y is WaitForSeconds w) { c.resumeAt = Time.time + w.seconds; c.frame = Time.frameCount; }
                 c.waitingOn = y ?? "frame";
                 return;
             }
@@ -225,7 +232,7 @@ namespace UnityEngine
                 object w = c.waitingOn;
                 bool ready = w is WaitForEndOfFrame ? endOfFrame
                     : endOfFrame ? false
-                    : w is WaitForSeconds ? Time.time >= c.resumeAt - 1e-5f
+                    : w is WaitForSeconds ? Time.frameCount > c.frame && Time.time >= c.resumeAt - 1e-5f
                     : w is Coroutine nested ? nested.done
                     : w is WWW www ? www.isDone
                     : true;

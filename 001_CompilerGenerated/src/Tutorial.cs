@@ -21,6 +21,11 @@ public class Tutorial : MonoBehaviour
 		showing = false;
 	}
 	
+	public virtual void OnEnable()
+	{
+		showing = true;
+	}
+	
 	public virtual System.Collections.IEnumerator OnClick()
 	{
 		// Clicks while paused are ignored and do not advance the popup.

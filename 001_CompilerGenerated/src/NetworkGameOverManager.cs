@@ -47,7 +47,10 @@ public class NetworkGameOverManager : MonoBehaviour
         {
             // show is static, so the panel state carries over between instances of this scene.
             if(!sent)
+            {
                 sent = true;
+                PhotonNetwork.RPC("SetShots", ScoreManager.shots);
+            }
             Pause.paused = false;
         }
         if(networkInfo.finished && networkInfo.connected)
@@ -85,7 +88,7 @@ public class NetworkGameOverManager : MonoBehaviour
                     coinsLabel.text = "You've earned 5 Coins!";
                 }
                 soundMGR.Play ("yay");
-                soundMGR.Play ("buzzer");
+                soundMGR.Play ("buzz");
                 played = true;
                 // Mode 0 is counted under the tc keys and mode 1 under the classic keys. Other
                 // modes are not recorded.
@@ -103,7 +106,7 @@ public class NetworkGameOverManager : MonoBehaviour
             if(!played)
             {
                 soundMGR.Play ("boo");
-                soundMGR.Play ("buzzer");
+                soundMGR.Play ("buzz");
                 played = true;
                 if(networkInfo.mode == 0)
                     UnityEngine.PlayerPrefs.SetInt("multi_tc_losses", UnityEngine.PlayerPrefs.GetInt("multi_tc_losses") + 1);
@@ -117,7 +120,7 @@ public class NetworkGameOverManager : MonoBehaviour
             if(!played)
             {
                 soundMGR.Play ("yay");
-                soundMGR.Play ("buzzer");
+                soundMGR.Play ("buzz");
                 played = true;
             }
             headerLabel.text = "Tie game!";

@@ -235,6 +235,7 @@ public class NetworkInfo : MonoBehaviour
 		inGame = true;
 		timeout = 0;
 		nextLevelPressed = true;
+		PhotonNetwork.RPC("GetHost", rnd);
 		Debug.Log("SENT");
 	}
 	
@@ -247,7 +248,7 @@ public class NetworkInfo : MonoBehaviour
 	
 	public virtual void SendNextLVL()
 	{
-		
+		PhotonNetwork.RPC("GetNextLVL", "");
 	}
 	public virtual void GetOver(string data)
 	{
@@ -259,6 +260,7 @@ public class NetworkInfo : MonoBehaviour
 	
 	public virtual void SendForce(Vector3 aforce)
 	{
+		PhotonNetwork.RPC("GetForce", aforce.x + "," + aforce.y + "," + aforce.z);
 		Debug.Log("SENT FORCE" + aforce);
 	}
 	
@@ -274,6 +276,7 @@ public class NetworkInfo : MonoBehaviour
 	
 	public virtual void SendCelly()
 	{
+		PhotonNetwork.RPC("GetCelly");
 		Debug.Log("SENT CELLY");
 	}
 	
@@ -288,12 +291,13 @@ public class NetworkInfo : MonoBehaviour
 	
 	public virtual void SendOver()
 	{
+		PhotonNetwork.RPC("GetOver", "");
 		Debug.Log("SendOver");
 	}
 	
 	public virtual void SendMode()
 	{
-		
+		PhotonNetwork.RPC("GetMode", mode);
 	}
 	public virtual void GetMode(string data)
 	{
@@ -309,6 +313,7 @@ public class NetworkInfo : MonoBehaviour
 		// (1,0,3), wind 0.5 and no obstacles gives "2&1,0,3|&0.5|&".
 		string str = level + ("&" + (((getGoalString() + "&") + getWindString()) + "&"))+getObstacleString();
 		Debug.Log(str);
+		PhotonNetwork.RPC("GetLevel", str);
 
 	}
 	
@@ -320,6 +325,7 @@ public class NetworkInfo : MonoBehaviour
 	
 	public virtual void SendVoice()
 	{
+		PhotonNetwork.RPC("GetVoice", voiceState ? "on" : "off");
 	}
 	
 	public virtual void GetLevel(string data)
@@ -343,6 +349,7 @@ public class NetworkInfo : MonoBehaviour
 		Debug.Log("FINISH");
 		// Set only after all three lists are parsed, so a reader never sees a half-filled layout.
 		recievedInfo = true;
+		PhotonNetwork.RPC("InfoRecieved", "Success");
 		
 	}
 	
@@ -360,6 +367,7 @@ public class NetworkInfo : MonoBehaviour
 		ready = true;
 		
 		time = DateTime.UtcNow.AddSeconds(10);
+		PhotonNetwork.RPC("GetReady", time.ToString("s") + "&" + NewPlayerControl.CharacterCode());
 		
 		// Readiness lasts only 10 seconds unless it is sent again.
 		yield return new WaitForSeconds(10);
@@ -393,6 +401,7 @@ public class NetworkInfo : MonoBehaviour
 	public virtual void SendScore()
 	{
 		Debug.Log("SendScore");
+		PhotonNetwork.RPC("GetScore", ScoreManager.score);
 		if(mode==1)
 		if(myTurn)
 		{
@@ -430,6 +439,7 @@ public class NetworkInfo : MonoBehaviour
 		str+=(c?"1":"0")+ "&";
 		str+=score;
 		Debug.Log("SendTurn" + str);
+		PhotonNetwork.RPC("getTurn", str);
 	}
 	
 	public virtual void GetScore(string data)
@@ -526,7 +536,8 @@ public class NetworkInfo : MonoBehaviour
 	public virtual void getObstacles(  String obstaclesString)
 	{
 		
-		Array obstacles = (Array)(System.Array)obstaclesString.Split("#"[0]);
+		// "#" closes each group, so the empty part after the last one is dropped before splitting.
+		Array obstacles = (Array)(System.Array)obstaclesString.Substring(0, Math.Max(obstaclesString.Length - 1, 0)).Split("#"[0]);
 		
 		foreach(String o in obstacles)
 		{
@@ -546,7 +557,7 @@ public class NetworkInfo : MonoBehaviour
 				}
 			}	
 			
-			// Pushed even when o is empty, so every "#"-separated part yields one group.
+			// Pushed even when o is empty, so every "#"-closed part yields one group.
 			obstaclePosns.push(obstaleArray);
 		}
 	}

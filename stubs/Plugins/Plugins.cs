@@ -1,6 +1,6 @@
 // Stand-ins for the native plug-ins: Etcetera's alert dialog (the phone's dialog: it prints the
-// alert and the host answers it), Flurry analytics (records and prints each event) and the Photon
-// multiplayer service's client.
+// alert and the host answers it) and Flurry analytics (records and prints each event). The Photon
+// multiplayer service's client is in Photon.cs.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -49,25 +49,4 @@ public static class FlurryAndroid
         events.Add(entry);
         Console.WriteLine("[analytics] " + entry);
     }
-}
-
-public class RoomInfo
-{
-    public string name;
-}
-
-/// <summary>The multiplayer service's client; the wire to the service is not yet joined.</summary>
-public static class PhotonNetwork
-{
-    static readonly List<RoomInfo> rooms = new List<RoomInfo>();
-    public static bool connected;
-
-    public static void ConnectUsingSettings(string gameVersion) => connected = true;
-
-    public static void CreateRoom(string roomName)
-    {
-        if (!rooms.Exists(r => r.name == roomName)) rooms.Add(new RoomInfo { name = roomName });
-    }
-
-    public static RoomInfo[] GetRoomList() => rooms.ToArray();
 }

@@ -212,6 +212,9 @@ namespace UnityEngine
                 if (y is Coroutine nested && nested.done) continue;
                 if (y is WaitForSeconds w) c.resumeAt = Time.time + w.seconds;
                 c.waitingOn = y ?? "frame";
+                // Coroutines resume in the order they yielded, so one waiting on another comes after it.
+                coroutines.Remove(c);
+                coroutines.Add(c);
                 return;
             }
         }

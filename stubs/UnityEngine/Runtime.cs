@@ -219,6 +219,9 @@ namespace UnityEngine
                 // As in the engine, a wait, however short, ends no sooner than the next frame.
                 if (y is WaitForSeconds w) { c.resumeAt = Time.time + w.seconds; c.frame = Time.frameCount; }
                 c.waitingOn = y ?? "frame";
+                // Coroutines resume in the order they yielded, so one waiting on another comes after it.
+                coroutines.Remove(c);
+                coroutines.Add(c);
                 return;
             }
         }

@@ -125,6 +125,7 @@ public class StoreManager : MonoBehaviour {
 	
 	public static int getCoins(int lastLevel, int score){
 		
+		credit = PlayerPrefs.GetInt("credit"); //no StoreManager loads it in a level
 		if(Passed(lastLevel,score))
 		{
 			// credited allows only one award per StoreManager lifetime (it is reset in Start). A

@@ -199,7 +199,7 @@ namespace UnityEngine
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 
         static List<BoxCollider> Boxes() =>
-            EngineHost.Live().Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<BoxCollider>()).Where(b => b.enabled).ToList();
+            EngineHost.Active<BoxCollider>().Where(b => b.enabled).ToList();
 
         internal static bool Within(Transform t, Transform ancestor)
         {
@@ -210,7 +210,7 @@ namespace UnityEngine
         internal static void Step(float dt)
         {
             var boxes = Boxes();
-            foreach (var body in EngineHost.Live().Where(o => o.activeInHierarchy).Select(o => o.rigidbody).Where(b => b != null).ToList())
+            foreach (var body in EngineHost.Active<Rigidbody>())
                 body.Step(dt, boxes);
         }
 

@@ -60,9 +60,10 @@ namespace UnityEngine
 
         internal static IEnumerable<GameObject> Live() => objects.Where(o => !o.destroyed).ToList();
 
-        static IEnumerable<MonoBehaviour> Running() =>
-            Live().Where(o => o.activeInHierarchy)
-                .SelectMany(o => o.components.OfType<MonoBehaviour>().Where(b => b.enabled && b.started).ToList()).ToList();
+        /// <summary>The components of a kind on active objects, as they stand now.</summary>
+        internal static List<T> Active<T>() => Live().Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToList();
+
+        static IEnumerable<MonoBehaviour> Running() => Active<MonoBehaviour>().Where(b => b.enabled && b.started).ToList();
 
         /// <summary>Runs frames of the given length for the given time.</summary>
         public static void Run(float seconds, float frame = 1 / 30f)
@@ -85,7 +86,7 @@ namespace UnityEngine
         public static void Frame(float dt = 1 / 30f)
         {
             Time.BeginFrame(dt);
-            foreach (var b in Live().Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList())
+            foreach (var b in Active<MonoBehaviour>())
                 if (!b.started && b.enabled && !b.IsDead) { b.started = true; Send(b, "Start", null); }
             while (Time.fixedTime + Time.fixedDeltaTime <= Time.time + 1e-5f)
             {
@@ -95,7 +96,7 @@ namespace UnityEngine
                 Time.EndFixedStep();
             }
             foreach (var b in Running()) if (!b.IsDead) Send(b, "Update", null);
-            foreach (var a in Live().Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Animation>()).ToList())
+            foreach (var a in Active<Animation>())
                 if (a.enabled) a.Tick(Time.deltaTime);
             ResumeCoroutines(false);
             foreach (var b in Running()) if (!b.IsDead) Send(b, "LateUpdate", null);
@@ -123,8 +124,7 @@ namespace UnityEngine
         /// <summary>Sends a message to every behaviour of every active object, as on pause or quit.</summary>
         public static void Broadcast(string message, object value = null)
         {
-            foreach (var b in Live().Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList())
-                Send(b, message, value);
+            foreach (var b in Active<MonoBehaviour>()) Send(b, message, value);
         }
 
         /// <summary>A finger's touch for the next frame.</summary>

@@ -66,7 +66,8 @@ public static class Program
             float up = (low + high) / 2;
             if (1.15f * 40 * up / Screen.height / mass * flight(up) < offset.z) low = up; else high = up;
         }
-        float ratio = Mathf.Clamp(offset.x * mass / (11.5f * flight(low)), -0.95f, 0.95f);
+        // Kept under 0.85 sideways, so the swipe stays mostly upward and shoots rather than dangles.
+        float ratio = Mathf.Clamp(offset.x * mass / (11.5f * flight(low)), -0.85f, 0.85f);
         return new Vector2(low * ratio / (float)Math.Sqrt(1 - ratio * ratio), low);
     }
 }

@@ -31,11 +31,17 @@ public abstract class GameTest : IDisposable
     /// <summary>The main menu's lasting objects, then the named scene, run until it has started.</summary>
     protected static void Open(string scene, float seconds = 0.5f)
     {
+        Menu();
+        EngineHost.LoadScene(scene);
+        EngineHost.Run(seconds);
+    }
+
+    /// <summary>The main menu with a control scheme stored, run one frame so its lasting objects stay.</summary>
+    protected static void Menu()
+    {
         PlayerPrefs.SetString("Control", PlayerPrefs.GetString("Control", "easy"));
         EngineHost.LoadScene("MainMenu");
         EngineHost.Frame();
-        EngineHost.LoadScene(scene);
-        EngineHost.Run(seconds);
     }
 
     protected static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();

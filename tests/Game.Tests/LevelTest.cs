@@ -35,9 +35,7 @@ public abstract class LevelTest : GameTest
     /// <summary>The main menu, a tap on Level 1, and the level run until the puck sits on the stick.</summary>
     protected static void Play()
     {
-        PlayerPrefs.SetString("Control", PlayerPrefs.GetString("Control", "easy"));
-        EngineHost.LoadScene("MainMenu");
-        EngineHost.Frame();
+        Menu();
         Tap("Level1Button");
     }
 

@@ -54,8 +54,7 @@ public class PlayerModelTests : GameTest
     public void ADuelBuildsBothModelsRightHandedAndEachTurnSwapsThem()
     {
         PlayerPrefs.SetInt("LeftModel", 1);
-        EngineHost.LoadScene("MainMenu");
-        EngineHost.Frame();
+        Menu();
         var net = Find<NetworkInfo>("NetworkInfo");
         net.connected = true;
         net.mode = 1;

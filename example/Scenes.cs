@@ -28,7 +28,7 @@ public static class Scenes
         return go;
     }
 
-    static T Label<T>(string name, GameObject parent, string tag = null) where T : Component =>
+    public static T Add<T>(string name, GameObject parent = null, string tag = null) where T : Component =>
         (T)Make(name, tag, parent, typeof(T)).GetComponent(typeof(T));
 
     static AudioClip Clip(string name) => new AudioClip { name = name };
@@ -93,28 +93,28 @@ public static class Scenes
         Make("TimeManager", null, null, typeof(TimeManager));
         Make("GameOverManager", null, null, typeof(GameOverManager), typeof(NetworkGameOverManager));
         var gameOver = Make("GameOver");
-        foreach (string name in new[] { "Header", "EndScore", "Shots", "GongCoins" }) Label<UILabel>(name, gameOver);
+        foreach (string name in new[] { "Header", "EndScore", "Shots", "GongCoins" }) Add<UILabel>(name, gameOver);
         Make("NextLevel", null, gameOver, typeof(NextLevel), typeof(BoxCollider));
         Make("NextArrow", null, gameOver, typeof(UISprite));
         Make("TryAgain", null, gameOver, typeof(TryAgain), typeof(BoxCollider));
         var netGameOver = Make("NetworkGameOver");
-        foreach (string name in new[] { "netHeader", "netEndScore", "OppScore", "netGongCoins" }) Label<UILabel>(name, netGameOver);
+        foreach (string name in new[] { "netHeader", "netEndScore", "OppScore", "netGongCoins" }) Add<UILabel>(name, netGameOver);
 
         var hud = Make("HUD", null, null, typeof(HUD));
         var scoreHolder = Make("ScoreHolder", null, hud);
         foreach (string name in new[] { "Score", "Highscore", "Time", "Wind", "Accuracy", "TurnLabel", "CountDown", "CurrentCoinLabel" })
-            Label<UILabel>(name, scoreHolder);
+            Add<UILabel>(name, scoreHolder);
         Make("MultiplayerScoreHolder", null, hud);
-        Label<UISprite>("VoiceIcon", hud);
-        Label<UISprite>("WindSprite", hud);
-        Label<UISprite>("PuckSprite", hud);
+        Add<UISprite>("VoiceIcon", hud);
+        Add<UISprite>("WindSprite", hud);
+        Add<UISprite>("PuckSprite", hud);
         Make("HUDPuckControl", null, hud, typeof(UISprite));
         Make("HUDCameraControl", null, hud, typeof(UISprite), typeof(UIAnchor));
-        foreach (string name in new[] { "PostGoal", "PostMiss", "Time5", "Time10", "Time15" }) Label<UISprite>(name, hud);
-        Label<UISprite>("GoalPopup", hud, "GoalPopup");
-        Label<UISprite>("MissPopup", hud, "MissPopup");
-        Label<UISprite>("BonusPopup", hud, "BonusPopup");
-        foreach (string name in new[] { "Score100", "Score250", "Score500" }) Label<UISprite>(name, hud, "ScorePopup");
+        foreach (string name in new[] { "PostGoal", "PostMiss", "Time5", "Time10", "Time15" }) Add<UISprite>(name, hud);
+        Add<UISprite>("GoalPopup", hud, "GoalPopup");
+        Add<UISprite>("MissPopup", hud, "MissPopup");
+        Add<UISprite>("BonusPopup", hud, "BonusPopup");
+        foreach (string name in new[] { "Score100", "Score250", "Score500" }) Add<UISprite>(name, hud, "ScorePopup");
         var pauseMenu = Make("PauseMenu", null, hud);
         var pause = (Pause)Make("PauseButton", null, hud, typeof(Pause), typeof(BoxCollider)).GetComponent(typeof(Pause));
         pause.pauseMenu = pauseMenu;

@@ -14,8 +14,6 @@ static class MenuKit
         return go;
     }
 
-    public static T Add<T>(string name, GameObject parent = null) where T : Component => (T)Scenes.Make(name, null, parent, typeof(T)).GetComponent(typeof(T));
-
     /// <summary>Taps the named widget the given times, a frame after each; false if a tap did not land.</summary>
     public static bool Tap(string name, int times = 1)
     {
@@ -56,7 +54,7 @@ public class CustomShotTests : GameTest
                 if (!without.Contains(Obstacles[i]))
                     Scenes.Make(Obstacles[i], "Obstacle", null, Obstacles[i].StartsWith("Goalie") ? new[] { typeof(MoveGoalie) } : new Type[0]);
             }
-            foreach (string label in new[] { "DistanceLabel", "PlacementLabel", "SpeedLabel" }) MenuKit.Add<UILabel>(label, menu);
+            foreach (string label in new[] { "DistanceLabel", "PlacementLabel", "SpeedLabel" }) Scenes.Add<UILabel>(label, menu);
             foreach (var (name, script) in new[] { ("DistancePlus", typeof(DistancePlusScript)), ("DistanceMinus", typeof(DistanceMinusScript)),
                 ("PlacementPlus", typeof(PlacementPlusScript)), ("PlacementMinus", typeof(PlacementMinusScript)), ("WindPlus", typeof(WindPlusScript)),
                 ("WindMinus", typeof(WindMinusScript)), ("DefaultButton", typeof(DefaultScript)), ("CancelButton", typeof(CancelScript)) })

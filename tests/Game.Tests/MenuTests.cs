@@ -8,17 +8,17 @@ public class MenuTests : GameTest
     /// <summary>The level select scene: a sliding button per level with its high score and locks, the header.</summary>
     static void LevelSelectScene()
     {
-        var manager = MenuKit.Add<LevelSelectManager>("LevelSelectManager");
+        var manager = Scenes.Add<LevelSelectManager>("LevelSelectManager");
         Scenes.Make("SlideIn", null, null, typeof(SlideIn));
         manager.locking = true;
-        manager.header = MenuKit.Add<UISprite>("Header");
+        manager.header = Scenes.Add<UISprite>("Header");
         manager.header.spriteName = "Level_Select_practice_header";
         for (int i = 1; i <= 5; i++)
         {
             var button = MenuKit.Button("LevelButton" + i, null, typeof(SlideLevelSelect), tag: "Button");
             button.transform.localPosition = new Vector3(0, 300 - 100 * i, 0);
             button.GetComponent<SlideLevelSelect>().nextLevel = (Level)i;
-            Wire(manager, "highscore" + i, MenuKit.Add<UILabel>("Highscore" + i, button));
+            Wire(manager, "highscore" + i, Scenes.Add<UILabel>("Highscore" + i, button));
             if (i == 1) continue;
             Wire(manager, "button" + i, button);
             Wire(manager, "lock" + i, Scenes.Make("Lock" + i, null, button));

@@ -166,9 +166,9 @@ public class SceneLifeTests : GameTest
         EngineHost.Scenes["Tutorial"] = () =>
         {
             var next = MenuKit.Button("NextButton", null, typeof(TutorialCycle)).GetComponent<TutorialCycle>();
-            next.sprite = MenuKit.Add<UISprite>("Slide");
-            next.atlas1 = next.sprite.atlas = MenuKit.Add<UIAtlas>("Atlas1");
-            next.atlas2 = MenuKit.Add<UIAtlas>("Atlas2");
+            next.sprite = Scenes.Add<UISprite>("Slide");
+            next.atlas1 = next.sprite.atlas = Scenes.Add<UIAtlas>("Atlas1");
+            next.atlas2 = Scenes.Add<UIAtlas>("Atlas2");
         };
         Open("Tutorial");
         var slides = Enumerable.Range(0, 4).Select(_ => { MenuKit.Tap("NextButton"); return MenuKit.Sprite("Slide") + "@" + Find<UISprite>("Slide").atlas.name; });
@@ -180,7 +180,7 @@ public class SceneLifeTests : GameTest
     [Fact]
     public void TheLoadingSpinnerTurnsInTheMiddleOfTheScreen()
     {
-        EngineHost.Scenes["Loading Screen"] = () => MenuKit.Add<loading>("Spinner").textureName = "loading";
+        EngineHost.Scenes["Loading Screen"] = () => Scenes.Add<loading>("Spinner").textureName = "loading";
         EngineHost.LoadScene("Loading Screen");
         EngineHost.Run(0.1f);
         Assert.Equal("0 2 4", string.Join(" ", EngineHost.Draws.Select(d => d.angle)));

@@ -71,7 +71,6 @@ public static class Scenes
         Make("FollowCamera", "FollowCamera", null, typeof(Camera), typeof(Follow)).transform.position = PuckStart + new Vector3(0, 1.5f, -4.5f);
 
         var net = Make("Net", "Goal", null, typeof(GoalControl), typeof(Animation), typeof(BoxCollider));
-        net.transform.position = PuckStart + new Vector3(0, 0, 20);
         net.animation.AddClip(new AnimationClip { name = "Take 001", length = 1 }, "Take 001");
         var netBox = (BoxCollider)net.collider;
         netBox.isTrigger = true;
@@ -81,6 +80,7 @@ public static class Scenes
         post.isTrigger = true;
         post.center = new Vector3(0, 1.3f, -0.75f);
         post.size = new Vector3(3.2f, 0.15f, 0.15f);
+        net.transform.position = PuckStart + new Vector3(0, 0, 20);
         var mat = (BoxCollider)Make("Mat", null, null, typeof(BoxCollider)).collider;
         mat.transform.position = PuckStart;
         mat.isTrigger = true;

@@ -18,8 +18,8 @@ public class LeaderboardManager : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		doneLoading = false;
-		// Only a user_id of -1 skips the request; a missing key reads as 0 and still requests.
-		if (PlayerPrefs.GetInt("user_id") != -1) getScores();
+		// Only a user_id of -1 skips the request; a missing key reads as -1 too.
+		if (PlayerPrefs.GetInt("user_id", -1) != -1) getScores();
 		NGUITools.SetActive(scoresPanel, false);
 	}
 	

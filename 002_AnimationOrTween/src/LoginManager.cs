@@ -18,7 +18,7 @@ public class LoginManager : MonoBehaviour {
 		NGUITools.SetActive(mainPanel,false);
 		NGUITools.SetActive(logoutButton, false);
 
-		if(PlayerPrefs.GetInt("user_id") == -1)
+		if(PlayerPrefs.GetInt("user_id", -1) == -1)
 			NGUITools.SetActive(loginPanel, true);
 		else{
 			NGUITools.SetActive(mainPanel,true);

@@ -104,7 +104,7 @@ namespace UnityEngine
 
         /// <summary>
         /// A free body moves by its velocity under gravity; a body under a parent stays where its
-        /// parent holds it. Entering a trigger box tells both objects; entering a solid box tells
+        /// parent holds it. Entering or passing through a trigger box tells both objects; entering a solid box tells
         /// both and stops the body where it was.
         /// </summary>
         internal void Step(float dt, List<BoxCollider> boxes)
@@ -120,7 +120,7 @@ namespace UnityEngine
             foreach (var box in boxes)
             {
                 if (Physics.Within(box.transform, transform) || IsDead) continue;
-                bool inside = box.Contains(at), was = contacts.Contains(box);
+                bool was = contacts.Contains(box), inside = box.Contains(at) || box.isTrigger && !was && Passed(box, before, at);
                 if (box.isTrigger)
                 {
                     if (inside && !was) { contacts.Add(box); Tell(box, "OnTriggerEnter", box, collider); }
@@ -142,6 +142,10 @@ namespace UnityEngine
                 else if (was && !box.Contains(at, 0.05f)) contacts.Remove(box);
             }
         }
+
+        /// <summary>Whether a step from one point to another went through the box, as a fast body does through a thin trigger.</summary>
+        static bool Passed(BoxCollider box, Vector3 from, Vector3 to) =>
+            to != from && box.Entry(from, (to - from).normalized, out float near) && near <= (to - from).magnitude;
 
         void Tell(Collider box, string message, object toBody, object toBox)
         {
@@ -175,6 +179,26 @@ namespace UnityEngine
             min -= Vector3.one * margin;
             max += Vector3.one * margin;
             return p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
+        }
+
+        /// <summary>How far along the ray from the origin, in the unit direction d, the box is entered; false if it is missed.</summary>
+        internal bool Entry(Vector3 origin, Vector3 d, out float near)
+        {
+            Bounds(out Vector3 min, out Vector3 max);
+            near = 0;
+            float far = float.MaxValue;
+            for (int axis = 0; axis < 3; axis++)
+            {
+                float o = axis == 0 ? origin.x : axis == 1 ? origin.y : origin.z;
+                float v = axis == 0 ? d.x : axis == 1 ? d.y : d.z;
+                float lo = axis == 0 ? min.x : axis == 1 ? min.y : min.z, hi = axis == 0 ? max.x : axis == 1 ? max.y : max.z;
+                if (Math.Abs(v) < 1e-8f) { if (o < lo || o > hi) return false; continue; }
+                float t1 = (lo - o) / v, t2 = (hi - o) / v;
+                near = Math.Max(near, Math.Min(t1, t2));
+                far = Math.Min(far, Math.Max(t1, t2));
+                if (near > far) return false;
+            }
+            return true;
         }
     }
 
@@ -222,21 +246,7 @@ namespace UnityEngine
             foreach (var box in Boxes())
             {
                 if (box.Contains(origin)) continue;
-                box.Bounds(out Vector3 min, out Vector3 max);
-                float near = 0, far = float.MaxValue;
-                bool miss = false;
-                for (int axis = 0; axis < 3 && !miss; axis++)
-                {
-                    float o = axis == 0 ? origin.x : axis == 1 ? origin.y : origin.z;
-                    float v = axis == 0 ? d.x : axis == 1 ? d.y : d.z;
-                    float lo = axis == 0 ? min.x : axis == 1 ? min.y : min.z, hi = axis == 0 ? max.x : axis == 1 ? max.y : max.z;
-                    if (Math.Abs(v) < 1e-8f) { miss = o < lo || o > hi; continue; }
-                    float t1 = (lo - o) / v, t2 = (hi - o) / v;
-                    near = Math.Max(near, Math.Min(t1, t2));
-                    far = Math.Min(far, Math.Max(t1, t2));
-                    miss = near > far;
-                }
-                if (!miss && near < hitInfo.distance)
+                if (box.Entry(origin, d, out float near) && near < hitInfo.distance)
                     hitInfo = new RaycastHit { point = origin + d * near, distance = near, collider = box };
             }
             return hitInfo.collider != null;

@@ -87,7 +87,7 @@ namespace UnityEngine
         {
             Time.BeginFrame(dt);
             foreach (var b in Active<MonoBehaviour>())
-                if (!b.started && b.enabled && !b.IsDead) { b.started = true; Send(b, "Start", null); }
+                if (!b.started && b.enabled && !b.IsDead && b.gameObject.activeInHierarchy) { b.started = true; Send(b, "Start", null); }
             while (Time.fixedTime + Time.fixedDeltaTime <= Time.time + 1e-5f)
             {
                 Time.BeginFixedStep();

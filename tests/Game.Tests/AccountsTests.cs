@@ -104,9 +104,8 @@ public class AccountsTests : GameTest
     static string Ann(string page = "create-user.php") => Post(page, "username", "ann", "password", "secret1", "email", "ann@example.com");
 
     [Fact]
-    public void APlayerRegistersLogsOutResetsThePasswordAndLogsIn()
+    public void AFreshInstallRegistersLogsOutResetsThePasswordAndLogsIn()
     {
-        PlayerPrefs.SetInt("user_id", -1);
         Build();
         Assert.True(login.active && !register.active && !main.active && !logout.active);
         UICamera.Click(switchButton);
@@ -132,7 +131,6 @@ public class AccountsTests : GameTest
     [Fact]
     public void TheFormsAlertOnEmptyFieldsUnequalOrShortPasswordsAndNoNetwork()
     {
-        PlayerPrefs.SetInt("user_id", -1);
         Build();
         Fill(login, "ann");
         Assert.Equal("Error: Please complete all fields.", Alert(loginButton));

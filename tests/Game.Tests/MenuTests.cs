@@ -117,7 +117,7 @@ public class MenuTests : GameTest
     public void TheOptionsStoreEachSwitchAndShowItAndTheLevelFollowsThem()
     {
         EngineHost.Scenes["Options"] = OptionsScene;
-        EngineHost.Scenes["Level1"] += () => MenuKit.Button("SchemeButton", GameObject.Find("HUD"), typeof(SchemeSwitcher), "");
+        EngineHost.Scenes["Level1"] += () => MenuKit.Button("SchemeButton", GameObject.Find("PauseMenu"), typeof(SchemeSwitcher), "");
         Open("Options");
         Assert.Equal("button_options_on button_options_on button_options_on", Sprites("MusicButton", "SoundButton", "VoiceButton"));
         Assert.Equal("button_difficulty_default_active@2x button_classic_inactive@2x", Sprites("EasyButton", "ProButton"));
@@ -142,6 +142,7 @@ public class MenuTests : GameTest
 
         Open("Level1");
         Assert.Equal(UIAnchor.Side.BottomRight, Find<UIAnchor>("HUDCameraControl").side);
+        MenuKit.Tap("PauseButton"); // the switch starts once the pause menu shows it
         Assert.Equal("button_classic_active@2x", MenuKit.Sprite("SchemeButton"));
         MenuKit.Tap("SchemeButton");
         Assert.Equal("easy", PlayerPrefs.GetString("Control"));

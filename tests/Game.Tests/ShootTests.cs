@@ -26,9 +26,9 @@ public class ShootTests : LevelTest
         Assert.NotEqual(wind, Puck.wind.x);
 
         score += 170 + 50 * Active() + 250;
-        Fire(Aim(17));
-        Puck.SendMessage("OnTriggerEnter", GameObject.Find("Post").collider);
-        Land();
+        float swipe = Aim(18);
+        Net.position -= new Vector3(0, 0, 1.3f); // the crossbar now stands where the shot comes down: post and in
+        Shoot(swipe);
         Assert.Contains("post", EngineHost.Sounds);
         Assert.Equal(score.ToString(), Text("Score"));
         score += 170 + 50 * Active() + 100;

@@ -107,6 +107,7 @@ public class MultiplayerManager : MonoBehaviour
         if(!networkInfo.connected)
         {
             networkInfo.Reset();
+            PhotonNetwork.Disconnect();
             Application.LoadLevel("MainMenu");
         }
     }

@@ -115,6 +115,7 @@ public class NetworkInfo : MonoBehaviour
 	public virtual void DisconnectTime()
 	{
 		connected = false;
+		PhotonNetwork.Disconnect();
 		Reset();
 		host = false;
 		Redirect.level = 0;
@@ -131,6 +132,7 @@ public class NetworkInfo : MonoBehaviour
 		if(connected)
 		{
 			connected=false;
+			PhotonNetwork.Disconnect();
 			if(!showMessage&&!initiated)
 			{
 				showMessage = true;	
@@ -149,6 +151,7 @@ public class NetworkInfo : MonoBehaviour
 		if(connected)
 		{
 			connected=false;
+			PhotonNetwork.Disconnect();
 			
 			if(!showMessage&&!initiated)
 				showMessage = true;	

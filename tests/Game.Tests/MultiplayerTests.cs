@@ -35,12 +35,15 @@ public class MultiplayerTests : GameTest
     }
 
     [Fact]
-    public void TheLobbyElectsTheHostWhoChoosesModeAndLayoutAndBothStartWhenReady()
+    public void TheLobbyElectsTheHostWhoChoosesModeAndLayoutForEachMatchAndBothStartWhenReady()
     {
         Open("Multiplayer");
         Find<MultiplayerMGR>("MultiplayerManager").loadLobby(); // as LoginManager does once the accounts server answers
+        UICamera.Click(GameObject.Find("PlayRandom"));
         EngineHost.Run(5.1f);
         Assert.Equal("MainMenu", Application.loadedLevelName);
+        int before = PhotonNetwork.received;
+        using (new Opponent(relay.Port)) Assert.False(SpinWait.SpinUntil(() => PhotonNetwork.received > before, 500)); // no one is left waiting in the room
         Connect();
         Assert.Equal("Waiting for host...", Text("Message"));
         Tell("GetHost", int.Parse(opponent.Next("GetHost")) - 1);
@@ -48,9 +51,7 @@ public class MultiplayerTests : GameTest
         Assert.True(UICamera.Click(GameObject.Find("TimeAttack")));
         Assert.Equal("0", opponent.Next("GetMode"));
         EngineHost.Frame();
-        UICamera.Click(GameObject.Find("Level1Button"));
-        EngineHost.Run(0.2f);
-        Assert.StartsWith("1&", opponent.Next("GetLevel"));
+        Assert.Equal(50, Layouts());
         Assert.Null(GameObject.Find("LevelSprite"));
         Tell("InfoRecieved", "Success");
         Assert.Equal("Pregame_levelheader_callup", Find<UISprite>("LevelHeader").spriteName);
@@ -65,10 +66,28 @@ public class MultiplayerTests : GameTest
         EngineHost.Run(0.5f);
         Assert.NotNull(GameObject.Find("Puck"));
         Assert.Equal(Level.Level1, ScoreManager.lastLevel);
+
+        Tell("GetOver", "");
+        Tell("GetNextLVL", ""); // the peer is back in the lobby first
+        UICamera.Click(GameObject.Find("NextLevelPressed"));
+        EngineHost.Run(0.5f);
+        Assert.True(UICamera.Click(GameObject.Find("TimeAttack")));
+        EngineHost.Frame();
+        Assert.Equal(50, Layouts());
+    }
+
+    /// <summary>A tap on Level 1 in the host's level select; the count of rounds in the layout it sends.</summary>
+    int Layouts()
+    {
+        UICamera.Click(GameObject.Find("Level1Button"));
+        EngineHost.Run(0.2f);
+        string[] layout = opponent.Next("GetLevel").Split('&');
+        Assert.Equal("1", layout[0]);
+        return layout[1].Split('|').Length - 1;
     }
 
     [Fact]
-    public void ATimeChallengeTradesScoresEndsWithTheResultAndGoesBackToTheLobby()
+    public void ATimeChallengeTradesScoresEndsWithTheResultAndTheNextMatchStartsClean()
     {
         Match(0);
         Shoot();
@@ -92,9 +111,21 @@ public class MultiplayerTests : GameTest
         EngineHost.Run(0.5f);
         Assert.Equal("Time Challenge: 1 net wins \nClassic: 0 net wins", Text("Records"));
         Assert.Equal("Waiting for host...", Text("Message"));
-        UICamera.Click(GameObject.Find("BackButton"));
-        EngineHost.Run(0.5f);
-        Assert.Equal("MainMenu", Application.loadedLevelName);
+
+        Tell("GetNextLVL", "");
+        EngineHost.Sounds.Clear();
+        Begin(0, "1&-97,0,-50|-99,0,-45|&0.05|-0.08|&");
+        Assert.Equal(new[] { new Vector3(-97, 0, -50), new Vector3(-99, 0, -45) }, Find<NetworkInfo>("NetworkInfo").goalPosns.Cast<Vector3>());
+        Assert.True(EngineHost.RunUntil(() => NetworkGameOverManager.show, 70));
+        Assert.Equal(0, Find<TimeManager>("TimeManager").timeRemaining);
+        Assert.DoesNotContain("buzz", EngineHost.Sounds);
+        Tell("GetScore", 300);
+        Assert.Equal("0", opponent.Next("SetShots"));
+        Tell("SetShots", 2);
+        EngineHost.Run(2.1f);
+        Assert.Equal("You lose!", Text("netHeader"));
+        Assert.Equal("", Text("netGongCoins"));
+        Assert.Equal(new[] { 5, 1, 1 }, new[] { "credit", "multi_tc_wins", "multi_tc_losses" }.Select(k => PlayerPrefs.GetInt(k)));
         Assert.Empty(EtceteraAndroid.alerts);
     }
 
@@ -183,7 +214,7 @@ public class MultiplayerTests : GameTest
     }
 
     [Fact]
-    public void TheOpponentLeavingEndsTheMatchWithANetworkError()
+    public void LeavingTellsTheOtherPhoneAtOnce()
     {
         Match(0);
         int before = PhotonNetwork.received;
@@ -192,6 +223,14 @@ public class MultiplayerTests : GameTest
         EngineHost.Run(0.5f);
         Assert.Equal("MainMenu", Application.loadedLevelName);
         Assert.Equal(new[] { "Alert", "Network error.", "Okay" }, EtceteraAndroid.alerts.Single());
+
+        Connect();
+        Tell("GetHost", 1000000);
+        UICamera.Click(GameObject.Find("BackButton"));
+        Assert.NotNull(opponent.Read("disconnected")); // told before the game runs another frame, not by the 45 s timeout
+        EngineHost.Run(0.5f);
+        Assert.Equal("MainMenu", Application.loadedLevelName);
+        Assert.Single(EtceteraAndroid.alerts);
     }
 
     [Fact]
@@ -225,8 +264,14 @@ public class MultiplayerTests : GameTest
     {
         Connect();
         Tell("GetHost", 1000000);
+        Begin(mode, "1&" + Scenes.PuckStart.x + ",0," + (Scenes.PuckStart.z + 20) + "|&&");
+    }
+
+    /// <summary>The host's choice of mode and layout, then both ready, up to the level's start.</summary>
+    void Begin(int mode, string layout)
+    {
         Tell("GetMode", mode);
-        Tell("GetLevel", "1&" + Scenes.PuckStart.x + ",0," + (Scenes.PuckStart.z + 20) + "|&&");
+        Tell("GetLevel", layout);
         UICamera.Click(GameObject.Find("ReadyButton"));
         Tell("GetReady", DateTime.UtcNow.ToString("s") + "&" + Code);
         EngineHost.Run(0.5f);
@@ -269,7 +314,6 @@ public class MultiplayerTests : GameTest
         manager.timeAttackButton = Make<UIButton>("TimeAttack", true);
         manager.gongshowButton.gameObject.AddComponent<SetMode>().mode = 1;
         manager.timeAttackButton.gameObject.AddComponent<SetMode>().mode = 0;
-        Make<NetReset>("NetReset");
         Make<PlayRandom>("PlayRandom", true);
         Make<DisconnectQuit>("BackButton", true);
         Make<UILabel>("Records").gameObject.AddComponent<RecordsSetter>();
@@ -287,14 +331,18 @@ public class MultiplayerTests : GameTest
         loader.buttonLabel = Make<UILabel>("ReadyLabel", false, ready);
     }
 
-    /// <summary>Level 1 as a match has it: the HUD's labels on the multiplayer score panel, the forced-score and next-match buttons.</summary>
+    /// <summary>
+    /// Level 1 as a match has it: the HUD's labels on the multiplayer score panel, the forced-score
+    /// button, the next-match button that also resets the session's state, and the flag's reset.
+    /// </summary>
     static void Level1()
     {
         Scenes.Level1();
         var panel = GameObject.Find("MultiplayerScoreHolder").transform;
         foreach (UILabel label in GameObject.Find("ScoreHolder").GetComponentsInChildren<UILabel>()) label.transform.parent = panel;
         Make<ForceScore>("ForceScore", true);
-        Make<NextLevelPressed>("NextLevelPressed", true, GameObject.Find("NetworkGameOver"));
+        Make<NextLevelPressed>("NextLevelPressed", true, GameObject.Find("NetworkGameOver")).gameObject.AddComponent<ResetClick>();
+        Make<NetReset>("NetReset");
     }
 
     /// <summary>The opponent's phone: a raw client of the relay, in the room the game's PlayRandom joins.</summary>
@@ -316,9 +364,12 @@ public class MultiplayerTests : GameTest
         public void Send(string receiver, object data) => writer.WriteLine("msg " + receiver + (data == null ? "" : " " + data));
 
         /// <summary>The data of the next message to the named receiver; the relay's notices and other messages are passed over.</summary>
-        public string Next(string receiver)
+        public string Next(string receiver) => Read("msg " + receiver);
+
+        /// <summary>What follows the head in the next line that starts with it, such as the relay's "disconnected" notice.</summary>
+        public string Read(string prefix)
         {
-            string prefix = "msg " + receiver, line;
+            string line;
             do line = reader.ReadLine(); while (line != prefix && !line.StartsWith(prefix + " "));
             return line.Length > prefix.Length ? line.Substring(prefix.Length + 1) : null;
         }

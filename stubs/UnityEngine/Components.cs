@@ -104,8 +104,8 @@ namespace UnityEngine
 
         /// <summary>
         /// A free body moves by its velocity under gravity; a body under a parent stays where its
-        /// parent holds it. Entering or passing through a trigger box tells both objects; entering a solid box tells
-        /// both and stops the body where it was.
+        /// parent holds it. Entering or passing through a trigger box tells both objects; entering a
+        /// solid box tells both and stops the body where it was.
         /// </summary>
         internal void Step(float dt, List<BoxCollider> boxes)
         {

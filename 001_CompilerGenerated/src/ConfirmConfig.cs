@@ -33,10 +33,10 @@ public class ConfirmConfig : MonoBehaviour {
 	
 	// Update is called once per frame
 	void  Update (){
-		// Runs once on the first frame; both branches hide the menu.
+		// Runs once on the first frame; the menu shows only in an offline no-time game.
 		if (initPause) {
 			if (PlayerPrefs.GetInt("NoTime") == 1 && !((NetworkInfo) GameObject.Find("NetworkInfo").GetComponent(typeof(NetworkInfo))).connected) {
-				NGUITools.SetActive(menu,false);
+				NGUITools.SetActive(menu,true);
 				Debug.Log ("SEtTING MENU ACTIVE");
 			} else {
 				NGUITools.SetActive(menu,false);

@@ -514,7 +514,7 @@ public class NetworkInfo : MonoBehaviour
 		
 		String[] windParts = (windString).Split("|"[0]);
 		foreach(String w in windParts)
-			if(w.Length>1)
+			if(w.Length>0)
 				winds.push(UnityBuiltins.parseFloat(w));
 	}
 	

@@ -43,6 +43,7 @@ public class PinToWave : MonoBehaviour
                 {
                     Debug.Log("Finding new");
                     following = waveControl.GetNearestBone(transform.position);
+                    followingY = following.position.y;
                 }
                 prevPosn = transform.position;
             }

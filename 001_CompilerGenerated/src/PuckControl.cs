@@ -342,8 +342,8 @@ public class PuckControl : MonoBehaviour {
 	
 	public System.Collections.IEnumerator waitAndReset(float seconds) 
 	{
-		// Only one reset may be pending. The flag is cleared at the end of reset(), so later
-		// requests are ignored until then.
+		// Only one reset may be pending. The flag is cleared at the end of reset(), or at once when
+		// the reset is skipped, so later requests are ignored until then.
 		if (!resetting) {
 			resetting = true;
 			
@@ -369,6 +369,10 @@ public class PuckControl : MonoBehaviour {
 				else if (seconds == 0.1f) {
 					Debug.Log("Obstacle reset.");
 				}
+			}
+			
+			else {
+				resetting = false;
 			}
 		}
 	}

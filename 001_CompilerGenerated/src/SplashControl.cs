@@ -14,7 +14,7 @@ public class SplashControl : MonoBehaviour
 	
 	public virtual void Start()
 	{
-		splash = UnityEngine.Object.Instantiate(splash, UnityEngine.Vector3.zero, new UnityEngine.Quaternion(0, 0, 0, 0)) as GameObject;
+		splash = UnityEngine.Object.Instantiate(splash, UnityEngine.Vector3.zero, UnityEngine.Quaternion.identity) as GameObject;
 		splash.animation["Take 001"].speed = 1.5f;
 		soundMGR = GameObject.FindGameObjectWithTag("SoundMGR").GetComponent(typeof(SoundManager)) as SoundManager;
 	}

@@ -24,9 +24,9 @@ public class WindMinusScript : MonoBehaviour
 	}
 
 	public virtual void  OnClick (){
-		// The check is against 0, not 0.01, so float drift can leave a small remainder or push one
-		// step below zero.
-		if( puck.customWindSpeed > 0 )
+		// The check is against half a step, so a small remainder left by float drift does not take
+		// one more step below zero.
+		if( puck.customWindSpeed > 0.005f )
 		{
 			puck.customWindSpeed -= 0.01f;
 		}

@@ -156,8 +156,9 @@ public class LeaderboardManager : MonoBehaviour {
 		rankLabel.text += "/" + userRanks[7];
 		string names = "";
 		string splitScores = "";
-		// Each entry splits on ':' into a name and a score, and the names are numbered from 1.
-		for (int j = 0; j < scores.Length; j++) {
+		// Each entry splits on ':' into a name and a score, and the names are numbered from 1. As
+		// with the ranks, the empty element after the trailing '|' is left out.
+		for (int j = 0; j < scores.Length-1; j++) {
 			string[] splitScore = scores[j].Split(':');
 			names += (j + 1) + ". " + splitScore[0] + "\n";
 			splitScores += splitScore[1] + "\n";

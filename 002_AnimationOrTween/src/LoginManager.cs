@@ -8,7 +8,7 @@ public class LoginManager : MonoBehaviour {
 	public GameObject logoutButton;
 	
 	//Set base url of the web server
-	public static string baseURL = "http://game-server.example/leaderboard/";
+	public static string baseURL = "https://game-server.example/leaderboard/";
 
 	private string submittedUsername;
 	// Use this for initialization
@@ -134,8 +134,11 @@ public class LoginManager : MonoBehaviour {
 		WWW w = new WWW(url,form);
 		yield return w;
 		Debug.Log("RESPONSE:"+w.text);
-		int uid = int.Parse(w.text);
-		if(uid==-1){
+		int uid;
+		if(!int.TryParse(w.text, out uid)){
+			EtceteraAndroid.showAlert("Connection Required","Connect to network to use the leaderboards.","Okay");
+		}
+		else if(uid==-1){
 			Debug.Log("Username or password is incorrect.");
 			EtceteraAndroid.showAlert("Error","Username or password is incorrect.","Okay");
 			NGUITools.SetActive(loginPanel, true);

@@ -50,6 +50,10 @@ public class StoreButton : MonoBehaviour {
 		storeManager = GameObject.Find ("StoreManager").GetComponent<StoreManager>();
 	}
 	
+	void OnDestroy () {
+		EtceteraAndroidManager.alertButtonClickedEvent -= alertButtonClickedEvent;
+	}
+	
 	// Update is called once per frame
 	void Update () {
 		// Read on the first Update rather than in Start, so StoreManager.Start has already loaded

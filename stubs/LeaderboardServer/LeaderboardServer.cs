@@ -105,7 +105,7 @@ public sealed class LeaderboardServer : IDisposable
                 var players = users.Where(u => u.scores != null).ToList();
                 string ranks = string.Concat(rankOrder.Select(b => 1 + players.Count(p => p.scores[b] > (user?.scores?[b] ?? 0)) + "|"));
                 return ranks + players.Count + "|" + string.Concat(boards.Select(b =>
-                    "%" + string.Join("|", players.OrderByDescending(p => p.scores[b]).Select(p => p.name + ":" + p.scores[b]))));
+                    "%" + string.Concat(players.OrderByDescending(p => p.scores[b]).Select(p => p.name + ":" + p.scores[b] + "|"))));
         }
         return null;
     }

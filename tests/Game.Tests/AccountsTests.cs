@@ -144,6 +144,10 @@ public class AccountsTests : GameTest
         Fill(register, "ann", "ann@example.com", "short", "short");
         Assert.Equal("Error: Password must be at least 6 characters long.", Alert(submitButton));
         Assert.Equal("-1", Ann("login.php"));
+        Fill(register, "ann", "ann@example.com", "secret1", "secret1");
+        server.Dispose();
+        Assert.Equal("Connection Required: Connect to network to use the leaderboards.", Alert(submitButton));
+        Assert.True(register.active && !main.active);
 
         Application.internetReachability = NetworkReachability.NotReachable;
         Assert.Equal("Connection Required: Connect to network to use the leaderboards.", Alert(submitButton));

@@ -83,6 +83,8 @@ public class CustomShotTests : GameTest
     public void ThePracticeMenuSetsUpTheShotOnConfirmAndLeavesItOnCancelOrDefault()
     {
         OpenPractice();
+        Assert.NotNull(GameObject.Find("LevelConfig"));
+        MenuKit.Tap("CancelButton");
         Assert.Null(GameObject.Find("LevelConfig"));
         Assert.True(MenuKit.Tap("ConfigButton"));
         Assert.True(Pause.paused);

@@ -150,11 +150,11 @@ public class MultiplayerTests : GameTest
         Tell("GetHost", 1000000);
         Tell("GetMode", 1);
         Assert.Equal("Classic", Text("ModeLabel"));
-        Tell("GetLevel", "1&-97.5,0.19,-55.25|-99,0.19,-40|&0.05|-0.08|&-97,0.19,-56|-300,0.19,-300|#-98,0.19,-41|-300,0.19,-300|#");
+        Tell("GetLevel", "1&-97.5,0.19,-55.25|-99,0.19,-40|&0|-0.08|&-97,0.19,-56|-300,0.19,-300|#-98,0.19,-41|-300,0.19,-300|#");
         Assert.Equal("Success", opponent.Next("InfoRecieved"));
         var info = Find<NetworkInfo>("NetworkInfo");
         Assert.Equal(new[] { new Vector3(-97.5f, 0.19f, -55.25f), new Vector3(-99, 0.19f, -40) }, info.goalPosns.Cast<Vector3>());
-        Assert.Equal(new[] { 0.05f, -0.08f }, info.winds.Cast<float>());
+        Assert.Equal(new[] { 0, -0.08f }, info.winds.Cast<float>());
         Assert.Equal(new[] { new[] { new Vector3(-97, 0.19f, -56), new Vector3(-300, 0.19f, -300) }, new[] { new Vector3(-98, 0.19f, -41), new Vector3(-300, 0.19f, -300) } },
             info.obstaclePosns.Cast<UnityScript.Lang.Array>().Select(group => group.Cast<Vector3>().ToArray()));
         Assert.Equal("Previewimg_multiplayer_1", Find<UISprite>("LevelSprite").spriteName);

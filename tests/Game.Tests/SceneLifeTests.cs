@@ -129,6 +129,9 @@ public class SceneLifeTests : GameTest
         Assert.Equal(Turn(sky) + t, Turn(GameObject.Find("SkyDome").transform.rotation), 3);
         Assert.True((Find<WaveControl>("Water").waterMaterial.mainTextureOffset - offset - new Vector2(0.1f, 0.07f) * t).magnitude < 1e-3f);
         Assert.Equal(floatY + 0.3f, GameObject.Find("Float").transform.position.y, 4);
+        GameObject.Find("Float").transform.position += new Vector3(-6, 0, 0); // over the higher bone now: it stays level
+        EngineHost.Frame();
+        Assert.Equal(floatY + 0.3f, GameObject.Find("Float").transform.position.y, 4);
 
         float wind = Puck.wind.x;
         Straight();

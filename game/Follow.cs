@@ -74,6 +74,4 @@ public class Follow : MonoBehaviour
         // Stored on every frame, reset or not, so the next delta covers one frame only.
         this.prevPosn = this.target.position;
     }
-
-    public virtual void Main() {}
 }

@@ -564,8 +564,4 @@ public class NetworkInfo : MonoBehaviour
 			obstaclePosns.push(obstaleArray);
 		}
 	}
-	
-	public virtual void Main ()
-	{
-	}
 }

@@ -275,8 +275,4 @@ public class ObstacleControl : MonoBehaviour
         }
         return count;
     }
-
-    public virtual void Main()
-    {
-    }
 }

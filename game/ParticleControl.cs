@@ -42,8 +42,4 @@ public class ParticleControl : MonoBehaviour
 		}
 	    windX = puck.wind.x;
     }
-
-    public virtual void Main()
-    {
-    }
 }

@@ -55,8 +55,4 @@ public class PinToWave : MonoBehaviour
             followingY = following.position.y;
         }
     }
-
-    public virtual void Main()
-    {
-    }
 }

@@ -92,8 +92,4 @@ public class PlayerControl : MonoBehaviour
             modelAnimation.Play("handle_backward");
         }
     }
-
-    public virtual void Main()
-    {
-    }
 }

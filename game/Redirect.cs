@@ -26,8 +26,4 @@ public class Redirect : MonoBehaviour
         Application.LoadLevelAdditive(level);	
       }
   }
-  
-  public virtual void Main()
-  {
-  }
 }

@@ -51,8 +51,4 @@ public class ShadowFollow : MonoBehaviour
         transform.localScale = Vector3.zero;
       }
   }
-  
-  public virtual void Main()
-  {
-  }
 }

@@ -15,8 +15,4 @@ public class SkyDomeControl : MonoBehaviour
     // Speed is in degrees per second; at 1, a full turn takes 360 seconds.
     transform.Rotate(Vector3.up, (speed * Time.deltaTime));
   }
-  
-  public virtual void Main()
-  {
-  }
 }

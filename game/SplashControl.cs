@@ -40,8 +40,4 @@ public class SplashControl : MonoBehaviour
 		}
 	}
 	
-	public virtual void Main()
-	{
-	}
-	
 }

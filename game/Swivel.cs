@@ -128,6 +128,4 @@ public class Swivel : MonoBehaviour
             : posn.x < Screen.width * 3 / 10 && posn.y < Screen.height * 7 / 8;
         return RETURN;
     }
-
-    public virtual void Main() {}
 }

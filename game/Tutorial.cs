@@ -58,8 +58,4 @@ public class Tutorial : MonoBehaviour
 		}
 	}
 	
-	public virtual void Main()
-	{
-	}
-	
 }

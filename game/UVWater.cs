@@ -16,8 +16,4 @@ public class UVWater : MonoBehaviour
 	{
 	}
 	
-	public virtual void Main()
-	{
-	}
-	
 }

@@ -56,8 +56,4 @@ public class WaveControl : MonoBehaviour
 		}
 	}
 	
-	public virtual void Main()
-	{
-	}
-	
 }

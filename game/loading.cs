@@ -59,8 +59,4 @@ public class loading : MonoBehaviour
 		rotAngle += 2;
 	}
 	
-	public virtual void Main()
-	{
-	}
-	
 }

@@ -77,7 +77,6 @@ using UnityEngine;
             {
                 goal = ((GameObject)(enumerator.Current));
                 goalScript = ((GoalControl)(goal.GetComponent(typeof(GoalControl))));
-                UnityScript.Lang.UnityRuntimeServices.Update(enumerator, goal);
                 if (!goalScript.hidden)
                 {
                     return goal;

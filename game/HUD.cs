@@ -142,11 +142,10 @@ public class HUD : MonoBehaviour
 			if(camAnchor)
 				camAnchor.side = UIAnchor.Side.BottomRight;
 
-			int anX = 2000;
-			Vector3 v31 = puckControl.transform.localPosition;
-			v31.x = (float) anX;		
+			Vector3 posn = puckControl.transform.localPosition;
+			posn.x = 2000;		
 			
-			puckControl.transform.localPosition = v31;
+			puckControl.transform.localPosition = posn;
 		}
 		
 		else
@@ -164,11 +163,10 @@ public class HUD : MonoBehaviour
 				camAnchor.side = UIAnchor.Side.BottomLeft;
 			
 			
-			int anX = 2000;
-			Vector3 v3 = puckControl.transform.localPosition;
-			v3.x = (float) anX;		
+			Vector3 posn = puckControl.transform.localPosition;
+			posn.x = 2000;		
 			
-			puckControl.transform.localPosition = v3;
+			puckControl.transform.localPosition = posn;
 		}
 
 		

@@ -256,14 +256,12 @@ public class LevelLoader : MonoBehaviour
 	/// Moves the object off the playfield on x and z. The y value is left unchanged.
 	/// </summary>
 	virtual public void Hide(GameObject o) {
-		int xVal = -300;
 		Vector3 vv = o.transform.position;
-		vv.x = xVal;
+		vv.x = -300;
 		o.transform.position = vv;
 		
-		int zVal = -300;
 		Vector3 vv1 = o.transform.position;
-		vv1.z = zVal;
+		vv1.z = -300;
 		o.transform.position = vv1;
 	}
 }

@@ -540,7 +540,7 @@ public class NetworkInfo : MonoBehaviour
 	{
 		
 		// "#" closes each group, so the empty part after the last one is dropped before splitting.
-		Array obstacles = (Array)(System.Array)obstaclesString.Substring(0, Math.Max(obstaclesString.Length - 1, 0)).Split("#"[0]);
+		Array obstacles = (Array)obstaclesString.Substring(0, Math.Max(obstaclesString.Length - 1, 0)).Split("#"[0]);
 		
 		foreach(String o in obstacles)
 		{
@@ -549,7 +549,7 @@ public class NetworkInfo : MonoBehaviour
 			
 			if(o.Length>1)
 			{
-				Array obstacleParts = (Array)(System.Array)o.Split("|"[0]);
+				Array obstacleParts = (Array)o.Split("|"[0]);
 				
 				foreach(String s in obstacleParts)
 				if(s.Length>1)

@@ -24,7 +24,7 @@ public class ObstacleControl : MonoBehaviour
             (NetworkInfo) GameObject.Find("NetworkInfo").GetComponent(typeof(NetworkInfo));
         puck =
             (PuckControl) GameObject.FindGameObjectWithTag("Puck").GetComponent(typeof(PuckControl));
-        puckPosn = ((Component) puck).transform.position;
+        puckPosn = puck.transform.position;
         net = GameObject.Find("Net").transform;
         // Obstacles are sorted by name so index i matches the i-th shared position in Generate;
         // FindGameObjectsWithTag gives no fixed order.
@@ -67,7 +67,7 @@ public class ObstacleControl : MonoBehaviour
                 obstacle.transform.position = (Vector3) currentObstacles[i];
                 MoveGoalie moveGoalie =
                     (MoveGoalie) obstacle.GetComponent(typeof(MoveGoalie));
-                if ((bool) moveGoalie)
+                if (moveGoalie)
                 {
                     moveGoalie.start = true;
                 }
@@ -147,7 +147,7 @@ public class ObstacleControl : MonoBehaviour
                         }
                         // Goalie motion starts even when the goalie was just hidden off the field.
                         MoveGoalie goalieMove = (MoveGoalie) o.GetComponent(typeof(MoveGoalie));
-                        if ((bool) goalieMove)
+                        if (goalieMove)
                         {
                             goalieMove.start = true;
                         }
@@ -166,7 +166,7 @@ public class ObstacleControl : MonoBehaviour
                             Hide(o);
                         }
                         MoveGoalie goalieMove = (MoveGoalie) o.GetComponent(typeof(MoveGoalie));
-                        if ((bool) goalieMove)
+                        if (goalieMove)
                         {
                             goalieMove.start = true;
                         }

@@ -18,12 +18,12 @@ public class PinToWave : MonoBehaviour
     {
         // Without a WaveControl object this component does nothing, and Update skips too.
         GameObject wavey = GameObject.FindGameObjectWithTag("WaveControl");
-        if ((bool) wavey)
+        if (wavey)
         {
             waveControl =
                 (WaveControl) wavey.GetComponent(typeof(WaveControl));
         }
-        if ((bool) waveControl)
+        if (waveControl)
         {
             following = waveControl.GetNearestBone(transform.position);
             followingY = following.position.y;
@@ -32,7 +32,7 @@ public class PinToWave : MonoBehaviour
 
     public virtual void Update()
     {
-        if ((bool) waveControl)
+        if (waveControl)
         {
             if (!stationary)
             {

@@ -52,19 +52,16 @@ public class RedBlockerCB : MonoBehaviour
 			buttonSprite.spriteName = "checkbox_active@2x";
 			if( confirmConfig.goalieA )
 			{
-				GameObject sprite = checkSprite.gameObject;
-				NGUITools.SetActive(sprite, true);
+				NGUITools.SetActive(checkSprite.gameObject, true);
 			}
 			else
 			{
-				GameObject sprite = checkSprite.gameObject;
-				NGUITools.SetActive(sprite, false);
+				NGUITools.SetActive(checkSprite.gameObject, false);
 			}
 		}
 		else
 		{
-			GameObject sprite = checkSprite.gameObject;
-			NGUITools.SetActive(sprite, false);
+			NGUITools.SetActive(checkSprite.gameObject, false);
 			buttonSprite.spriteName = "checkbox_inactive@2x";
 			// Leaving the range clears the selection, so a goalie cannot stay chosen at a distance
 			// that disallows it.

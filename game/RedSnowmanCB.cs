@@ -51,19 +51,16 @@ public class RedSnowmanCB : MonoBehaviour
 			buttonSprite.spriteName = "checkbox_active@2x";
 			if( confirmConfig.snowmanA )
 			{
-				GameObject sprite = checkSprite.gameObject;
-				NGUITools.SetActive(sprite, true);
+				NGUITools.SetActive(checkSprite.gameObject, true);
 			}
 			else
 			{
-				GameObject sprite = checkSprite.gameObject;
-				NGUITools.SetActive(sprite, false);
+				NGUITools.SetActive(checkSprite.gameObject, false);
 			}
 		}
 		else
 		{
-			GameObject sprite = checkSprite.gameObject;
-			NGUITools.SetActive(sprite, false);
+			NGUITools.SetActive(checkSprite.gameObject, false);
 			buttonSprite.spriteName = "checkbox_inactive@2x";
 			// Clearing the flag while inactive means a shorter distance silently drops the snowman
 			// from the config.

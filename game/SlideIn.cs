@@ -24,14 +24,12 @@ using UnityEngine;
             {
                 GameObject button = ((GameObject)(enumerator.Current));
                 BoxCollider bc = ((BoxCollider)(button.GetComponent(typeof(BoxCollider))));
-                UnityScript.Lang.UnityRuntimeServices.Update(enumerator, button);
                 if (bc)
                 {
                     bc.enabled = false;
                 }
                 // Moves each button 1000 units off to the right before the tweens bring it back.
                 button.transform.localPosition = button.transform.localPosition + new Vector3(1000, 0, 0);
-                UnityScript.Lang.UnityRuntimeServices.Update(enumerator, button);
             }
             System.Collections.IEnumerator enumerator_1 = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(buttons);
             while (enumerator_1.MoveNext())
@@ -40,7 +38,6 @@ using UnityEngine;
                 // Staggers each button's start by 0.05 s.
                 yield return new WaitForSeconds(0.05f);
                 TweenPosition.Begin(button, 0.5f, (button.transform.localPosition - new Vector3(1000, 0, 0)));
-                UnityScript.Lang.UnityRuntimeServices.Update(enumerator_1, button);
             }
             // Waits out the 0.5 s tween of the last button before colliders come back on.
             yield return new WaitForSeconds(0.5f);
@@ -49,7 +46,6 @@ using UnityEngine;
             {
                 GameObject button = ((GameObject)(enumerator_2.Current));
                 BoxCollider bc2 = ((BoxCollider)(button.GetComponent(typeof(BoxCollider))));
-                UnityScript.Lang.UnityRuntimeServices.Update(enumerator_2, button);
                 if (bc2)
                 {
                     bc2.enabled = true;

@@ -26,13 +26,11 @@ using UnityEngine;
                 {
                     GameObject button = ((GameObject)(enumerator.Current));
                     BoxCollider bc = ((BoxCollider)(button.GetComponent(typeof(BoxCollider))));
-                    UnityScript.Lang.UnityRuntimeServices.Update(enumerator, button);
                     if (bc)
                     {
                         bc.enabled = false;
                     }
                     TweenPosition.Begin(button, 0.5f, (button.transform.localPosition + new Vector3(1000, 0, 0)));
-                    UnityScript.Lang.UnityRuntimeServices.Update(enumerator, button);
                     // With n buttons the slide-out takes n × 0.05 s, plus the 0.3 s wait below
                     // before the scene loads.
                     yield return new WaitForSeconds(0.05f);

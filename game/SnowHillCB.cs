@@ -52,19 +52,16 @@ public class SnowHillCB : MonoBehaviour
 			buttonSprite.spriteName = "checkbox_active@2x";
 			if( confirmConfig.snowhill )
 			{
-				GameObject sprite = checkSprite.gameObject;
-				NGUITools.SetActive(sprite, true);
+				NGUITools.SetActive(checkSprite.gameObject, true);
 			}
 			else
 			{
-				GameObject sprite = checkSprite.gameObject;
-				NGUITools.SetActive(sprite, false);
+				NGUITools.SetActive(checkSprite.gameObject, false);
 			}
 		}
 		else
 		{
-			GameObject sprite = checkSprite.gameObject;
-			NGUITools.SetActive(sprite, false);
+			NGUITools.SetActive(checkSprite.gameObject, false);
 			buttonSprite.spriteName = "checkbox_inactive@2x";
 			// Clearing the flag keeps the config from holding a hill that is invalid at the
 			// current distance.

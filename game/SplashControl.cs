@@ -25,14 +25,14 @@ public class SplashControl : MonoBehaviour
 	
 	public virtual void OnTriggerEnter(Collider other)
 	{
-		if ((other as Collider).name == "Puck")
+		if (other.name == "Puck")
 		{
 			// Stop before Play restarts the clip from the start when a second puck lands
 			// mid-animation.
 			soundMGR.Play("splash");
-			(splash as GameObject).transform.position = (other as Collider).transform.position;
-			(splash as GameObject).animation.Stop();
-			(splash as GameObject).animation.Play("Take 001");
+			splash.transform.position = other.transform.position;
+			splash.animation.Stop();
+			splash.animation.Play("Take 001");
 		}
 		else
 		{

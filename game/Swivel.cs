@@ -122,10 +122,8 @@ public class Swivel : MonoBehaviour
     {
         // Left-handed players use the right 30 percent of the screen and others the left 30
         // percent, in both cases below the top eighth.
-        bool RETURN
-            = PlayerPrefs.GetInt("Lefthanded") != 0
+        return PlayerPrefs.GetInt("Lefthanded") != 0
             ? posn.x > Screen.width * 7 / 10 && posn.y < Screen.height * 7 / 8
             : posn.x < Screen.width * 3 / 10 && posn.y < Screen.height * 7 / 8;
-        return RETURN;
     }
 }

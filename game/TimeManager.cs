@@ -31,13 +31,12 @@ public class TimeManager : MonoBehaviour {
 	// Use this for initialization
 	void  Start (){
 		networkInfo = (NetworkInfo) GameObject.Find("NetworkInfo").GetComponent(typeof(NetworkInfo));
-		NetworkInfo nI = (NetworkInfo) GameObject.Find("NetworkInfo").GetComponent(typeof(NetworkInfo));
 		soundMGR = (SoundManager) GameObject.FindGameObjectWithTag("SoundMGR").GetComponent(typeof(SoundManager));
 		puck = (PuckControl) GameObject.Find("Puck").GetComponent(typeof(PuckControl));
 		noTime = PlayerPrefs.GetInt("NoTime") == 1;
 		// When connected, mode 1 forces untimed play and any other mode forces timed play,
 		// overriding the stored preference.
-		if (nI.connected) if (nI.mode == 1) noTime = true; else noTime = false;
+		if (networkInfo.connected) if (networkInfo.mode == 1) noTime = true; else noTime = false;
 		if (noTime) {
 			startTime = 0;
 			timeRemaining = 0;
@@ -47,7 +46,7 @@ public class TimeManager : MonoBehaviour {
 		}
 		initTime = startTime;
 		// Networked games share a start moment five seconds ahead.
-		nI.time = System.DateTime.UtcNow.AddSeconds(5);
+		networkInfo.time = System.DateTime.UtcNow.AddSeconds(5);
 
 	}
 	

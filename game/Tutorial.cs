@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
 
 [System.Serializable]
 public class Tutorial : MonoBehaviour
@@ -32,25 +31,24 @@ public class Tutorial : MonoBehaviour
 		if (!Pause.paused)
 		{
 			clicks++;
-			Debug.Log(RuntimeServices.op_Addition("CLICKS: ", clicks));
-			int step = (clicks);
-			if (step == 1)
+			Debug.Log("CLICKS: " + clicks);
+			if (clicks == 1)
 			{
-				(sprite as UISprite).spriteName = "Popup_highshootinfo_noarrow";
+				sprite.spriteName = "Popup_highshootinfo_noarrow";
 			}
-			else if (step == 2)
+			else if (clicks == 2)
 			{
-				(sprite as UISprite).spriteName = "Popup_dangleinfo_noarrow";
+				sprite.spriteName = "Popup_dangleinfo_noarrow";
 			}
-			else if (step == 3)
+			else if (clicks == 3)
 			{
-				(sprite as UISprite).spriteName = "Popup_camerainfo_noarrow";
+				sprite.spriteName = "Popup_camerainfo_noarrow";
 			}
-			else if (step == 4)
+			else if (clicks == 4)
 			{
 				// Shrinks the popup to zero width and height over 0.1 s, then waits a second
 				// before hiding it.
-				TweenScale.Begin((sprite as UISprite).gameObject, 0.1f, new Vector3(0, 0, 1));
+				TweenScale.Begin(sprite.gameObject, 0.1f, new Vector3(0, 0, 1));
 				yield return new WaitForSeconds(1);
 				NGUITools.SetActive(this.gameObject, false);
 				showing = false;

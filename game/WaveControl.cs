@@ -31,14 +31,13 @@ public class WaveControl : MonoBehaviour
 	
 	public virtual Transform GetNearestBone(Vector3 posn)
 	{
-		UnityScript.Lang.Array list = ((UnityScript.Lang.Array)((System.Array)this.gameObject.GetComponentsInChildren(typeof(Transform))));
+		UnityScript.Lang.Array list = (UnityScript.Lang.Array)this.gameObject.GetComponentsInChildren(typeof(Transform));
 		
 		{
 			// Starts from the first transform found, which need not be a wavemotion bone. If no
 			// wavemotion bone is strictly closer, that first transform is returned.
-			Transform first = (Transform)(RuntimeServices.Coerce((list[0]), typeof(Transform)));
-			Transform nearest = (Transform)(RuntimeServices.Coerce(first, typeof(Transform)));
-			System.Collections.IEnumerator bones = UnityRuntimeServices.GetEnumerator(((System.Collections.IEnumerable)(list)));
+			Transform nearest = (Transform)(RuntimeServices.Coerce((list[0]), typeof(Transform)));
+			System.Collections.IEnumerator bones = UnityRuntimeServices.GetEnumerator(list);
 			while (bones.MoveNext())
 			{
 				Transform bone = (Transform)(RuntimeServices.Coerce(bones.Current, typeof(Transform)));
@@ -48,7 +47,6 @@ public class WaveControl : MonoBehaviour
 					if (bone.name.Contains("wavemotion") && !(Vector3.Distance(posn, bone.position) >= Vector3.Distance(posn, nearest.position)))
 					{
 						nearest = bone;
-						UnityRuntimeServices.Update(bones, bone);
 					}
 				}
 			}

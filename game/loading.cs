@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [System.Serializable]
@@ -32,7 +31,7 @@ public class loading : MonoBehaviour
 	
 	public virtual void Start()
 	{
-		loadTexture = (Resources.Load(RuntimeServices.op_Addition(basePath, textureName)) as Texture2D);
+		loadTexture = (Resources.Load(basePath + textureName) as Texture2D);
 		// Screen size is read once, so later resizes are not followed.
 		width = Screen.width;
 		height = Screen.height;

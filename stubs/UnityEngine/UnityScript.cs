@@ -42,9 +42,6 @@ namespace UnityScript.Lang
     public static class UnityRuntimeServices
     {
         public static IEnumerator GetEnumerator(object enumerable) => ((IEnumerable)enumerable).GetEnumerator();
-
-        /// <summary>Writes a changed loop value back; reference values need nothing.</summary>
-        public static void Update(IEnumerator enumerator, object value) { }
     }
 
     public static class UnityBuiltins
@@ -65,7 +62,5 @@ namespace Boo.Lang.Runtime
             if (value is IConvertible && typeof(IConvertible).IsAssignableFrom(toType)) return Convert.ChangeType(value, toType, CultureInfo.InvariantCulture);
             throw new InvalidCastException("Cannot coerce " + value.GetType() + " to " + toType);
         }
-
-        public static string op_Addition(string lhs, object rhs) => lhs + rhs;
     }
 }

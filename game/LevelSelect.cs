@@ -21,14 +21,14 @@ public class LevelSelect : MonoBehaviour
 	public virtual void  OnClick (){
 		NetworkInfo networkInfo = (NetworkInfo)GameObject.Find("NetworkInfo").GetComponent(typeof(NetworkInfo));
 		networkInfo.level = (int)(nextLevel);
-		// In an active multiplayer session the level number is replaced by 8 for the main menu and
-		// 9 for anything else.
+		// In an active multiplayer session the level number is replaced by the Multiplayer lobby
+		// for the main menu and the Loading Screen for anything else.
 		if( networkInfo.connected && networkInfo.mode != -1 ) {
 			if (nextLevel == Level.MainMenu) {
-				Redirect.level =  8;
+				Redirect.level =  (int) Level.Multiplayer;
 				Application.LoadLevel("Redirect");
 			} else {
-				Redirect.level =  9;
+				Redirect.level =  (int) Level.LoadingScreen;
 				Application.LoadLevel("Redirect");
 			}
 		} else { 

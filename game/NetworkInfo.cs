@@ -118,7 +118,7 @@ public class NetworkInfo : MonoBehaviour
 		PhotonNetwork.Disconnect();
 		Reset();
 		host = false;
-		Redirect.level = 0;
+		Redirect.level = (int) Level.MainMenu;
 		Application.LoadLevel("Redirect");
 	}  
 	
@@ -140,7 +140,7 @@ public class NetworkInfo : MonoBehaviour
 			}
 			Reset();
 			host = false;
-			Redirect.level = 0;
+			Redirect.level = (int) Level.MainMenu;
 			Application.LoadLevel("Redirect");
 		}
 	}  

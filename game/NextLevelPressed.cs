@@ -5,13 +5,13 @@ using System;
 public class NextLevelPressed : MonoBehaviour
 {    
     /// <summary>
-    /// Notifies the peer first, then changes scene through Redirect with level 8.
+    /// Notifies the peer first, then changes scene through Redirect to the Multiplayer lobby.
     /// </summary>
     public virtual void OnClick ()
     {
         NetworkInfo networkInfo = (NetworkInfo) GameObject.Find("NetworkInfo").GetComponent(typeof(NetworkInfo));
         networkInfo.SendNextLVL();
-        Redirect.level = 8;
+        Redirect.level = (int) Level.Multiplayer;
         Application.LoadLevel("Redirect");
     }
 }

@@ -38,18 +38,18 @@ using UnityEngine;
                 NetworkInfo networkInfo = ((NetworkInfo)(GameObject.Find("NetworkInfo").GetComponent(typeof(NetworkInfo))));
                 networkInfo.level = ((int)(nextLevel));
                 yield return new WaitForSeconds(0.3f);
-                // An active network game goes through fixed Redirect levels 8 or 9 instead of
-                // nextLevel, and lastLevel is left unchanged.
+                // An active network game goes through the fixed Multiplayer or LoadingScreen level
+                // instead of nextLevel, and lastLevel is left unchanged.
                 if ((networkInfo.connected && networkInfo.mode != -1))
                 {
                     if (nextLevel == Level.MainMenu)
                     {
-                        Redirect.level = 8;
+                        Redirect.level = (int) Level.Multiplayer;
                         Application.LoadLevel("Redirect");
                     }
                     else
                     {
-                        Redirect.level = 9;
+                        Redirect.level = (int) Level.LoadingScreen;
                         Application.LoadLevel("Redirect");
                     }
                 }

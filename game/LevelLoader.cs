@@ -90,7 +90,7 @@ public class LevelLoader : MonoBehaviour
     /// parked at x = -300, z = -300.
     /// </summary>
     virtual public void Load() {
-		float minRange = 0;
+		float maxWind = 0;
 		float XRANGE = 0;
 		float MINZ = 0;
 		float MAXZ = 0;
@@ -101,66 +101,66 @@ public class LevelLoader : MonoBehaviour
 		// Levels outside 1 to 5 keep all ranges at 0, so every goal sits exactly at the goalie
 		// point with no wind and no obstacles.
 		if(level == 1) {
-			minRange = 0;
+			maxWind = 0;
 			XRANGE = 5;MINZ = 10;MAXZ = 30;
 		}
 		if(level == 2) {
-			minRange = 0;
+			maxWind = 0;
 			XRANGE = 5;MINZ = 15;MAXZ = 35;
 		}
 		if(level == 3) {
-			minRange = 0.09f;
+			maxWind = 0.09f;
 			XRANGE = 5;MINZ = 15;MAXZ = 38;
 			obstacles.push (goalieA, new object[] { snowHill, snowmanA });	
 		}
 		if(level == 4) {
-			minRange = 0.05f;
+			maxWind = 0.05f;
 			XRANGE = 5;MINZ = 25;MAXZ = 60;
 			obstacles.push (buoy);	
 		}
 
 		if(level == 5) {
 			XRANGE = 4;MINZ = 30;MAXZ = 60;
-			minRange = 0.14f;
+			maxWind = 0.14f;
 			obstacles.push (goalieA, new object[] { goalieB, snowHill, snowmanA, snowmanB });
 		}
 		
 		// Sorting by name fixes the order of each round's obstacle positions, so index i always
 		// refers to the same object.
 		obstacles.Sort((object a, object b) => ((GameObject) a).name.CompareTo(((GameObject) b).name));
-		UnityScript.Lang.Array arr = null;
+		UnityScript.Lang.Array posns = null;
 		for (int i = 0; i < 50; i++)
 		{
-			arr = new UnityScript.Lang.Array();
-			Vector3 vec = new Vector3 (0, 0.1911247f, 0);
+			posns = new UnityScript.Lang.Array();
+			Vector3 goalPosn = new Vector3 (0, 0.1911247f, 0);
 			// Level 1 example: x is -98.09 ± 5, giving -103.09 to -93.09. z is -70.60 + 10 to 30,
 			// giving -60.60 to -40.60.
-			vec.x = goalieX + UnityEngine.Random.Range(-XRANGE, XRANGE);
-			vec.z = goalieZ + UnityEngine.Random.Range (MINZ, MAXZ);
+			goalPosn.x = goalieX + UnityEngine.Random.Range(-XRANGE, XRANGE);
+			goalPosn.z = goalieZ + UnityEngine.Random.Range (MINZ, MAXZ);
 			
-			networkInfo.goalPosns.push(vec);
+			networkInfo.goalPosns.push(goalPosn);
 
 			// The integer Range excludes its upper bound, so this gives 0 or 1, a fair coin for
 			// the wind direction.
 			float sign = UnityEngine.Random.Range(0, 2) != 1?1:-1;
-			// Wind magnitude is between 0 and minRange. Levels 1 and 2 use 0, so they always have
+			// Wind magnitude is between 0 and maxWind. Levels 1 and 2 use 0, so they always have
 			// no wind.
-			float f = sign * UnityEngine.Random.Range(0, minRange);
-			networkInfo.winds.push(f);
+			float wind = sign * UnityEngine.Random.Range(0, maxWind);
+			networkInfo.winds.push(wind);
 
-			foreach(GameObject x in obstacles) {
+			foreach(GameObject obstacle in obstacles) {
 				// This is the midpoint between the goalie x and this round's goal x. The lateral
 				// obstacles are offset from it, moving away from the goal's side.
-				float randomX = (goalieX + vec.x) / 2;
+				float midX = (goalieX + goalPosn.x) / 2;
 				Debug.Log("OBS LENGTH: " + obstacles.length);
-				string name = x.name;
+				string name = obstacle.name;
 				if(name == "BabeA") {
-					SetPositionX(x, vec.x);
-					SetPositionZ(x, UnityEngine.Random.Range(vec.z - 15, vec.z - 5));
-					BabeControl script = (BabeControl)x.GetComponent(typeof(BabeControl));
+					SetPositionX(obstacle, goalPosn.x);
+					SetPositionZ(obstacle, UnityEngine.Random.Range(goalPosn.z - 15, goalPosn.z - 5));
+					BabeControl script = (BabeControl)obstacle.GetComponent(typeof(BabeControl));
 					// The off flag alternates, so this obstacle is hidden in every other round.
 					if(script.off) {
-						Hide(x);
+						Hide(obstacle);
 						script.off = false;
 					}
 					else
@@ -168,11 +168,11 @@ public class LevelLoader : MonoBehaviour
 				}
 				
 				else if(name == "BabeB") {
-					SetPositionX(x, vec.x);
-					SetPositionZ(x, UnityEngine.Random.Range(goalieZ + 10, goalieZ + 20));
-					BabeControl script = (BabeControl)x.GetComponent(typeof(BabeControl));
+					SetPositionX(obstacle, goalPosn.x);
+					SetPositionZ(obstacle, UnityEngine.Random.Range(goalieZ + 10, goalieZ + 20));
+					BabeControl script = (BabeControl)obstacle.GetComponent(typeof(BabeControl));
 					if(script.off) {
-						Hide(x);
+						Hide(obstacle);
 						script.off = false;
 					}
 					else
@@ -180,88 +180,88 @@ public class LevelLoader : MonoBehaviour
 				}
 				
 				else if(name == "SnowHill") {
-					SetPositionX(x, vec.x + UnityEngine.Random.Range(-0.2f,  0.2f));
-					SetPositionZ(x, UnityEngine.Random.Range(vec.z - 0.5f, vec.z - 1));
+					SetPositionX(obstacle, goalPosn.x + UnityEngine.Random.Range(-0.2f,  0.2f));
+					SetPositionZ(obstacle, UnityEngine.Random.Range(goalPosn.z - 0.5f, goalPosn.z - 1));
 					// Range(0, 5) returns 0 to 4, so the hill stays visible in 1 round out of 5 on
 					// average.
 					if(UnityEngine.Random.Range(0, 5) != 0) {
-						Hide(x);
+						Hide(obstacle);
 					}
 				}
 				
 				else if(name == "GoalieA") {
-					SetPositionX(x, vec.x + UnityEngine.Random.Range(0.5f, 1));
-					SetPositionZ(x, UnityEngine.Random.Range(vec.z - 1, vec.z - 2));
+					SetPositionX(obstacle, goalPosn.x + UnityEngine.Random.Range(0.5f, 1));
+					SetPositionZ(obstacle, UnityEngine.Random.Range(goalPosn.z - 1, goalPosn.z - 2));
 					// Visible in 1 round out of 3.
 					if(UnityEngine.Random.Range(0, 3) != 0) {
-						Hide(x);
+						Hide(obstacle);
 					}					
 				}
 				
 				else if(name == "GoalieB") {
-					SetPositionX(x, vec.x + UnityEngine.Random.Range(-1, -0.5f));
-					SetPositionZ(x, UnityEngine.Random.Range(vec.z - 3, vec.z - 5));
+					SetPositionX(obstacle, goalPosn.x + UnityEngine.Random.Range(-1, -0.5f));
+					SetPositionZ(obstacle, UnityEngine.Random.Range(goalPosn.z - 3, goalPosn.z - 5));
 					// Visible in 1 round out of 2.
 					if(UnityEngine.Random.Range(0, 2) != 0) {
-						Hide(x);
+						Hide(obstacle);
 					}				
 				}
 				
 				else if(name == "Buoy") {
-					SetPositionX(x, randomX + (randomX >= vec.x ? -UnityEngine.Random.Range(0, 2) : UnityEngine.Random.Range(0, 2)));
-					SetPositionZ(x, UnityEngine.Random.Range(goalieZ + 20, vec.z - 20));
+					SetPositionX(obstacle, midX + (midX >= goalPosn.x ? -UnityEngine.Random.Range(0, 2) : UnityEngine.Random.Range(0, 2)));
+					SetPositionZ(obstacle, UnityEngine.Random.Range(goalieZ + 20, goalPosn.z - 20));
 					// Visible in 1 round out of 4.
 					if(UnityEngine.Random.Range(0, 4) != 0) {
-						Hide(x);
+						Hide(obstacle);
 					}				
 				}
 				
 				else if(name == "SnowmanA") {
-					SetPositionX(x, randomX + (randomX >= vec.x ? -UnityEngine.Random.Range(0, 2) : UnityEngine.Random.Range(0, 2)));
-					SetPositionZ(x, UnityEngine.Random.Range(goalieZ + 10, goalieZ + 15));
+					SetPositionX(obstacle, midX + (midX >= goalPosn.x ? -UnityEngine.Random.Range(0, 2) : UnityEngine.Random.Range(0, 2)));
+					SetPositionZ(obstacle, UnityEngine.Random.Range(goalieZ + 10, goalieZ + 15));
 					if(UnityEngine.Random.Range(0, 3) != 0) {
-						Hide(x);
+						Hide(obstacle);
 					}					
 				}
 				
 				else if(name == "SnowmanB") {
-					SetPositionX(x, randomX + (randomX >= vec.x ? -UnityEngine.Random.Range(0, 2) : UnityEngine.Random.Range(0, 2)));
-					SetPositionZ(x, UnityEngine.Random.Range(goalieZ + 16, goalieZ + 20));
+					SetPositionX(obstacle, midX + (midX >= goalPosn.x ? -UnityEngine.Random.Range(0, 2) : UnityEngine.Random.Range(0, 2)));
+					SetPositionZ(obstacle, UnityEngine.Random.Range(goalieZ + 16, goalieZ + 20));
 					if(UnityEngine.Random.Range(0, 2) != 0) {
-						Hide(x);
+						Hide(obstacle);
 					}					
 				}
 				// The position is read after it is set or hidden, so each entry holds this round's
 				// final placement.
-				arr.push(x.transform.position);
-				Debug.Log("POSN: " + x.transform.position.x + ", " + x.transform.position.y + ", " + x.transform.position.z);
+				posns.push(obstacle.transform.position);
+				Debug.Log("POSN: " + obstacle.transform.position.x + ", " + obstacle.transform.position.y + ", " + obstacle.transform.position.z);
 			}
-			networkInfo.obstaclePosns.push(arr);
+			networkInfo.obstaclePosns.push(posns);
 		}
 	}
 
 	private void SetPositionX(GameObject o, float value) {
-		Vector3 vv = o.transform.position;
-		vv.x = value;
-		o.transform.position = vv;
+		Vector3 posn = o.transform.position;
+		posn.x = value;
+		o.transform.position = posn;
 	}
 
 	private void SetPositionZ(GameObject o, float value) {
-		Vector3 vv = o.transform.position;
-		vv.z = value;
-		o.transform.position = vv;
+		Vector3 posn = o.transform.position;
+		posn.z = value;
+		o.transform.position = posn;
 	}
 
 	/// <summary>
 	/// Moves the object off the playfield on x and z. The y value is left unchanged.
 	/// </summary>
 	virtual public void Hide(GameObject o) {
-		Vector3 vv = o.transform.position;
-		vv.x = -300;
-		o.transform.position = vv;
+		Vector3 posn = o.transform.position;
+		posn.x = -300;
+		o.transform.position = posn;
 		
-		Vector3 vv1 = o.transform.position;
-		vv1.z = -300;
-		o.transform.position = vv1;
+		posn = o.transform.position;
+		posn.z = -300;
+		o.transform.position = posn;
 	}
 }

@@ -50,43 +50,43 @@ public class ConfirmConfig : MonoBehaviour {
 		Pause.paused = false;
 		puck.shouldGenerate = true;
 		puck.custom = true;
-		GameObject a = GameObject.Find ("GoalieA");
-		GameObject b = GameObject.Find ("GoalieB");
-		GameObject c = GameObject.Find ("SnowmanA");
-		GameObject d = GameObject.Find ("SnowmanB");
-		GameObject e = GameObject.Find ("SnowHill");
-		GameObject g = GameObject.Find ("Buoy");
+		GameObject goalieAObject = GameObject.Find ("GoalieA");
+		GameObject goalieBObject = GameObject.Find ("GoalieB");
+		GameObject snowmanAObject = GameObject.Find ("SnowmanA");
+		GameObject snowmanBObject = GameObject.Find ("SnowmanB");
+		GameObject snowHillObject = GameObject.Find ("SnowHill");
+		GameObject buoyObject = GameObject.Find ("Buoy");
 		// Chosen obstacles go to their resting height; unchosen ones are dropped to y = -50, out
 		// of play. Missing objects are skipped.
-		if (a != null) {
-			var ao = a.transform.position;
-			ao.y = goalieA ? 0.2110394f : -50;
-			a.transform.position = ao;
+		if (goalieAObject != null) {
+			var posn = goalieAObject.transform.position;
+			posn.y = goalieA ? 0.2110394f : -50;
+			goalieAObject.transform.position = posn;
 		}
-		if (b != null) {
-			var ap = b.transform.position;
-			ap.y = goalieB ? 0.2115335f : -50;
-			b.transform.position = ap;
+		if (goalieBObject != null) {
+			var posn = goalieBObject.transform.position;
+			posn.y = goalieB ? 0.2115335f : -50;
+			goalieBObject.transform.position = posn;
 		}
-		if (c != null) {
-			var aq = c.transform.position;
-			aq.y = snowmanA ? 0.2150865f : -50;
-			c.transform.position = aq;
+		if (snowmanAObject != null) {
+			var posn = snowmanAObject.transform.position;
+			posn.y = snowmanA ? 0.2150865f : -50;
+			snowmanAObject.transform.position = posn;
 		}
-		if (d != null) {
-			var ar = d.transform.position;
-			ar.y =  snowmanB ? 0.2102304f : -50;
-			d.transform.position = ar;
+		if (snowmanBObject != null) {
+			var posn = snowmanBObject.transform.position;
+			posn.y =  snowmanB ? 0.2102304f : -50;
+			snowmanBObject.transform.position = posn;
 		}
-		if (e != null) {
-			var az = e.transform.position;
-			az.y = snowhill ? 0.2272499f : -50;
-			e.transform.position = az;
+		if (snowHillObject != null) {
+			var posn = snowHillObject.transform.position;
+			posn.y = snowhill ? 0.2272499f : -50;
+			snowHillObject.transform.position = posn;
 		}
-		if (g != null) {
-			var bt = g.transform.position;
-			bt.y = buoy ? 0.0008324527f : -50;
-			g.transform.position = bt;
+		if (buoyObject != null) {
+			var posn = buoyObject.transform.position;
+			posn.y = buoy ? 0.0008324527f : -50;
+			buoyObject.transform.position = posn;
 		}
 		// Reset runs on the puck so it outlives this menu being hidden.
 		puck.StartCoroutine(puck.reset());

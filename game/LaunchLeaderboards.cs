@@ -7,10 +7,10 @@ using UnityEngine;
 public class LaunchLeaderboards : MonoBehaviour
 {
 	public virtual void  OnClick (){
-		int firstRun = PlayerPrefs.GetInt("HighscoreLevel1", 0);
-		int secondRun = PlayerPrefs.GetInt("HighscoreLevel2", 0);
-		int previousRun3 = PlayerPrefs.GetInt("HighscoreLevel3", 0);
-		int previousRun4 = PlayerPrefs.GetInt("HighscoreLevel4", 0);
-		int previousRun5 = PlayerPrefs.GetInt("HighscoreLevel5", 0);
+		int highscore1 = PlayerPrefs.GetInt("HighscoreLevel1", 0);
+		int highscore2 = PlayerPrefs.GetInt("HighscoreLevel2", 0);
+		int highscore3 = PlayerPrefs.GetInt("HighscoreLevel3", 0);
+		int highscore4 = PlayerPrefs.GetInt("HighscoreLevel4", 0);
+		int highscore5 = PlayerPrefs.GetInt("HighscoreLevel5", 0);
 	}
 }

@@ -181,13 +181,13 @@ public class NetworkInfo : MonoBehaviour
 		
 		if(!Application.isEditor)
 		{
-			GameObject a = GameObject.Find("PauseButton");
+			GameObject pauseButton = GameObject.Find("PauseButton");
 			
-			if(a!=null&&!Pause.paused)
+			if(pauseButton!=null&&!Pause.paused)
 			{
 	
-					Pause s = (Pause) a.GetComponent(typeof(Pause));
-					s.OnClick();
+					Pause pause = (Pause) pauseButton.GetComponent(typeof(Pause));
+					pause.OnClick();
 				
 			}
 			else
@@ -272,8 +272,8 @@ public class NetworkInfo : MonoBehaviour
 		Debug.Log("GotForce");
 		timeout = 0;
 		// Expects "x,y,z". Fewer than three parts throws.
-		string[] c = data.Split(","[0]);
-		force = new Vector3(UnityBuiltins.parseFloat(c[0]),UnityBuiltins.parseFloat(c[1]),UnityBuiltins.parseFloat(c[2]));
+		string[] parts = data.Split(","[0]);
+		force = new Vector3(UnityBuiltins.parseFloat(parts[0]),UnityBuiltins.parseFloat(parts[1]),UnityBuiltins.parseFloat(parts[2]));
 		Debug.Log("GOT FORCE" + force);
 	}
 	
@@ -435,11 +435,11 @@ public class NetworkInfo : MonoBehaviour
 		puckScript.PlayOpponentTurn();
 	}
 	
-	public virtual void sendTurn(Vector3 f, bool c, int score)
+	public virtual void sendTurn(Vector3 aForce, bool celly, int score)
 	{
 		// Must mirror the layout getTurn parses.
-		String str = f.x + "," + f.y + "," + f.z + "&";
-		str+=(c?"1":"0")+ "&";
+		String str = aForce.x + "," + aForce.y + "," + aForce.z + "&";
+		str+=(celly?"1":"0")+ "&";
 		str+=score;
 		Debug.Log("SendTurn" + str);
 		PhotonNetwork.RPC("getTurn", str);
@@ -544,7 +544,7 @@ public class NetworkInfo : MonoBehaviour
 		
 		foreach(String o in obstacles)
 		{
-			Array obstaleArray = new Array();
+			Array obstacleArray = new Array();
 			
 			
 			if(o.Length>1)
@@ -556,12 +556,12 @@ public class NetworkInfo : MonoBehaviour
 				{
 					Debug.Log("POSN STRING:"+ s);
 					string[] vectorParts = s.Split(","[0]);
-					obstaleArray.push(new Vector3(UnityBuiltins.parseFloat(vectorParts[0]),UnityBuiltins.parseFloat(vectorParts[1]),UnityBuiltins.parseFloat(vectorParts[2])));
+					obstacleArray.push(new Vector3(UnityBuiltins.parseFloat(vectorParts[0]),UnityBuiltins.parseFloat(vectorParts[1]),UnityBuiltins.parseFloat(vectorParts[2])));
 				}
 			}	
 			
 			// Pushed even when o is empty, so every "#"-closed part yields one group.
-			obstaclePosns.push(obstaleArray);
+			obstaclePosns.push(obstacleArray);
 		}
 	}
 }

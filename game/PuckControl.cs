@@ -469,14 +469,14 @@ public class PuckControl : MonoBehaviour {
 							// A faster swipe gives more speed. A 0.1 s swipe gives (32 - 10) *
 							// 1.75 = 38.5, clamped to 30. A swipe of 0.3 s or longer gives 2 *
 							// 1.75 = 3.5.
-							float zea = (32 - (Mathf.Clamp(totalTime * 100, 0, 30))) * 1.75f;
+							float swipeSpeed = (32 - (Mathf.Clamp(totalTime * 100, 0, 30))) * 1.75f;
 							
 							
-							force.x = diff.normalized.x * zea/1.5f;
+							force.x = diff.normalized.x * swipeSpeed/1.5f;
 							
 							force.y = diff.y / 14;
 							
-							force.z = zea;
+							force.z = swipeSpeed;
 							
 							force.y = Mathf.Clamp(force.y, 7, maxYVelocity);
 							force.z = Mathf.Clamp(force.z, -30, 30);

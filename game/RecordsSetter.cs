@@ -9,8 +9,8 @@ using UnityEngine;
             label = ((UILabel)(gameObject.GetComponent(typeof(UILabel))));
             // Net wins can go negative, e.g. 3 wins and 5 losses shows -2; unset preferences count
             // as 0.
-            int TC = (PlayerPrefs.GetInt("multi_tc_wins") - PlayerPrefs.GetInt("multi_tc_losses"));
+            int timeChallenge = (PlayerPrefs.GetInt("multi_tc_wins") - PlayerPrefs.GetInt("multi_tc_losses"));
             int classic = (PlayerPrefs.GetInt("multi_classic_wins") - PlayerPrefs.GetInt("multi_classic_losses"));
-            label.text = ((("Time Challenge: " + TC) + " net wins \n" + "Classic: " + classic) + " net wins");
+            label.text = ((("Time Challenge: " + timeChallenge) + " net wins \n" + "Classic: " + classic) + " net wins");
         }
     }

@@ -53,18 +53,18 @@ public class ScoreManager : MonoBehaviour {
 		ScoreManager.postMissed = false;
 		ScoreManager.multiplier++;
 		ScoreManager.goal = true;
-		int goal = 0;
-		goal += 10*distance;
-		goal+=50*obstacles;
+		int points = 0;
+		points += 10*distance;
+		points+=50*obstacles;
 		// Multiplier counts consecutive goals; bonuses land at 3, 6 and 10, and at 10 the count
 		// wraps to 0 so the cycle repeats.
 		switch(ScoreManager.multiplier){
-			case 3: goal+=100; ScoreManager.bonusStreak = true; ScoreManager.showCelly = true;break;
-			case 6: goal+=250; ScoreManager.bonusStreak = true; ScoreManager.showCelly = true;break;
-			case 10: goal+=500; ScoreManager.multiplier=0; ScoreManager.bonusStreak = true; ScoreManager.showCelly = true;break;
-			default: goal+=0;break;
+			case 3: points+=100; ScoreManager.bonusStreak = true; ScoreManager.showCelly = true;break;
+			case 6: points+=250; ScoreManager.bonusStreak = true; ScoreManager.showCelly = true;break;
+			case 10: points+=500; ScoreManager.multiplier=0; ScoreManager.bonusStreak = true; ScoreManager.showCelly = true;break;
+			default: points+=0;break;
 		}
-		ScoreManager.score += goal;
+		ScoreManager.score += points;
 		ScoreManager.misses = 0;
 		// A post-and-in goal adds a flat 250 on top, outside the streak total.
 		if(ScoreManager.hitPost){
